@@ -35,15 +35,15 @@ public class ApplicationsRewarder : MonoBehaviour {
             if (!Content.Instance.ApplicationSections[savedAppKey].Rewarded && PackageWatcher.IsAppInstalled(savedAppKey))
             {
                 // Both keys are cleared after a reward, so a second check finds nothing to pay.
-                if (!string.IsNullOrEmpty(SettingsManager.LastClickedPackageKey))
+                if (!string.IsNullOrEmpty(SettingsManager.LastClickedPackageCode))
                 {
                     Content.Instance.ApplicationSections[savedAppKey].Rewarded = true;
 
-                    var set = Content.GetPictureSet(SettingsManager.GetString(SettingsManager.LastClickedPackageKey, string.Empty));
+                    var set = Content.GetPictureSet(SettingsManager.GetString(SettingsManager.LastClickedPackageCode, string.Empty));
                     if (set != null) set.PackageOpened = true;
 
                     SettingsManager.SetString(SettingsManager.SavedAppKey, string.Empty);
-                    SettingsManager.SetString(SettingsManager.LastClickedPackageKey, string.Empty);
+                    SettingsManager.SetString(SettingsManager.LastClickedPackageCode, string.Empty);
 
                     // Saves the rewarded flag and opened set so they persist.
                     ContentLoader.Save();

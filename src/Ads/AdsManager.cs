@@ -123,6 +123,10 @@ namespace Ads
             server = new WebBasedAdsServer( "http://203.0.113.10:8080/ad-server/android",
                                             "coco", 30000);
 
+            ManagerAdMob adMob = new ManagerAdMob( this, "admob-banner", "admob-interstitial", "admob-rewarded-video" );
+            FullscreenController = adMob;
+            RewardedVideoController = adMob;
+
             // Only the cross-promo banner joins the weighted list; the web server is kept apart
             // from it.
             adsStorageList.Add( new CrossPromoAds() );
@@ -318,8 +322,6 @@ namespace Ads
         {
             if (!isNoAdsPurchased && Instance != null)
             {
-                // FullscreenController is never assigned here, so this call needs it set elsewhere
-                // first.
                 Instance.FullscreenController.RequestInterstitial();
             }
 

@@ -134,6 +134,8 @@ namespace Game.UI
 
             SettingsManager.SetInt(SettingsManager.lastUsedMode, GameState.Mode);
             GameState.SetIndex(Content.LastUsed.IndexInPictureSet);
+            // The menu centres this picture when it opens again.
+            SettingsManager.SetInt(SettingsManager.LastOpenPicture, Content.LastUsed.IndexInPictureSet);
 			GiveMagnetToUser (Content.LastUsed);
 
 			// The "Started" set holds pictures from several packs, so the index is its position

@@ -1,0 +1,18 @@
+using System;
+using Assets.Scripts.Shared.Engine.UI;
+using UnityEngine;
+
+/// <summary>Base of the congratulation popups.</summary>
+public class CongratulationsViewControllerBase : ViewControllerBase
+{
+    protected CongratulationsViewControllerBase(Type type) : base(type)
+    {
+        throw new NotImplementedException("[events]");
+    }
+
+    /// <summary>Closes the popup (sender may be null).</summary>
+    protected void OnCloseButtonClicked(GameObject sender)
+    {
+        throw new NotImplementedException("[events]");
+    }
+}

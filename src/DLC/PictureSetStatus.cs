@@ -1,0 +1,8 @@
+namespace DLC
+{
+    public enum PictureSetStatus
+    {
+        NOT_DOWNLOADED,
+        AVAILABLE
+    }
+}

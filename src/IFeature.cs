@@ -1,0 +1,7 @@
+/// <summary>
+/// Something FeatureManager starts once its features are registered.
+/// </summary>
+public interface IFeature
+{
+    void Init();
+}

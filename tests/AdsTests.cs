@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Ads;
+using Ads.Fullscreens;
+using DLC;
+using DLC.Marshalling;
+using Game.UI;
+using UnityEngine;
+using Utility.Random;
+using Xunit;
+
+/// <summary>
+/// [ads]: FeatureManager starts AdsManager, AdsManager joined to the AdMob controller, the weighted list, BannerInfo.
+/// </summary>
+public class AdsTests
+{
+    /// <summary>Fresh engine with the starting content (one promoted application) and a UI root.</summary>
+    static void Boot()
+    {
+        Engine.Start(Path.Combine(Path.GetTempPath(), "h6-ads-" + Guid.NewGuid().ToString("N")));
+        ContentLoader.Init();
+        ContentStoreParser.Parse(Resources.Load<TextAsset>(URLManager.StartingSetsConfigPath).text, Content.Instance);
+        new GameObject("UIRoot", typeof(ServiceLocator));
+    }
+
+    static void BootWithAdsManager()
+    {
+        Boot();
+        new GameObject("AdsManager", typeof(AdsManager));
+        Engine.RunFrames(1);
+    }
+
+    static SectionBanner PromoBanner()
+    {
+        return ServiceLocator.RootGameObject.GetComponentsInChildren<SectionBanner>(true).Single();
+    }
+
+    [Fact]
+    public void FeatureManagerStartsAdsManager()
+    {
+        Boot();
+        FeatureManager.UsedFeature.Clear(); // static: every FeatureManager start adds the features again
+        new GameObject("FeatureManager", typeof(FeatureManager));
+        Assert.True(Engine.RunUntil(() => AdsManager.Instance != null, 2f));
+        Engine.RunFrames(1);
+
+        Assert.Contains(Engine.Log, line => line.Contains("PromotionIntegratorToUnity(com.unity3d.player.UnityPlayer.currentActivity, 1)"));
+        Assert.Contains(Engine.Log, line => line.Contains("PromotionIntegratorToUnity.InitPromotionIntegrator(http://"));
+        Assert.True(PromoBanner().ContainsBanners);
+        Assert.False(PromoBanner().gameObject.activeSelf);
+
+        AdsManager first = AdsManager.Instance;
+        AdsManager second = new GameObject("AdsManager", typeof(AdsManager)).GetComponent<AdsManager>();
+        Assert.True(second == null);
+        Assert.Same(first, AdsManager.Instance);
+    }
+
+    [Fact]
+    public void RewardedVideoCallsBackOnceWhenLoaded()
+    {
+        BootWithAdsManager();
+        AdsManager.PreloadRewardedVideo();
+        Assert.True(Engine.RunUntil(AdsManager.IsRewardedVideoLoaded, 2f));
+
+        int rewarded = 0, notLoaded = 0;
+        AdsManager.ShowRewardedVideo(success => rewarded += success ? 1 : 100);
+        AdsManager.ShowRewardedVideo(success => notLoaded++); // the shown video is used up, the next one still loads
+        Assert.True(Engine.RunUntil(AdsManager.IsRewardedVideoLoaded, 2f));
+        Engine.RunFrames(2);
+
+        Assert.Equal(1, rewarded);
+        Assert.Equal(0, notLoaded);
+    }
+
+    [Fact]
+    public void BannerAndInterstitialStayOffWhileNoAdsCountsAsPurchased()
+    {
+        BootWithAdsManager();
+        var interstitials = (IAdFullscreenController)typeof(AdsManager)
+            .GetField("FullscreenController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdsManager.Instance);
+        interstitials.RequestInterstitial();
+        Assert.True(Engine.RunUntil(interstitials.IsFullScreenLoaded, 2f));
+
+        bool closed = false;
+        AdsManager.ShowBanner();
+        AdsManager.ShowInterstitial(() => closed = true);
+        Engine.RunFrames(2);
+
+        Assert.False(PromoBanner().gameObject.activeSelf);
+        Assert.False(closed);
+        Assert.True(interstitials.IsFullScreenLoaded());
+    }
+
+    [Fact]
+    public void WeightedListAndRequestLimit()
+    {
+        Boot();
+        UnityEngine.Random.InitState(7);
+        var list = new WeightedRandomList<Weighted> { new Weighted(0), new Weighted(1), new Weighted(3) };
+        var picks = Enumerable.Range(0, 4000).Select(i => list.GetRandom()).ToList();
+
+        Assert.DoesNotContain(list[0], picks);
+        Assert.InRange(picks.Count(pick => pick == list[2]) / (double)picks.Count(pick => pick == list[1]), 2.5, 3.5);
+        Assert.Null(new WeightedRandomList<Weighted> { new Weighted(0) }.GetRandom());
+
+        Assert.Equal(4, new BannerInfo("admob").RequestLimit); // weight 45 in the starting content
+        Assert.Equal(5, new BannerInfo("unknown").RequestLimit);
+    }
+
+    class Weighted : IHaveWeight
+    {
+        public double Weight { get; }
+
+        public Weighted(double weight)
+        {
+            Weight = weight;
+        }
+    }
+}
