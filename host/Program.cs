@@ -92,6 +92,10 @@ public static partial class Host
             case "back": Engine.PressBack(); break;
             case "pause": Engine.Pause(true); break;
             case "resume": Engine.Pause(false); break;
+            case "install":
+                if (a.Length > 1) Engine.InstalledApps.Add(a[1]);
+                else say("install: which package?");
+                break;
             case "send":
                 if (a.Length < 3 || !Engine.SendNativeMessage(a[1], a[2], a.Length > 3 ? a[3] : string.Empty)) say("send: no object " + (a.Length > 1 ? a[1] : "given"));
                 break;
@@ -134,6 +138,7 @@ public static partial class Host
         Add<LoadingTipsManager>("LoadingTipsManager", tips => tips.tipsFile = Resources.Load<TextAsset>("Configs/tips"));
         Add<FeatureManager>("FeatureManager", features => SetField(features, "CurrentVersion", FeatureManager.AVAILABLE_VERSIONS.COOL_JIGSAW_PUZZLES_ANDROID));
         new GameObject("BackgroundMusicSource", typeof(AudioSource), typeof(BackgroundMusicSource));
+        new GameObject("MusicPlayer", typeof(AudioSource), typeof(MusicPlayer));
         new GameObject("ApplicationsRewarder", typeof(ApplicationsRewarder));
         new GameObject("BroadscastReceiverRegister", typeof(BroadscastReceiverRegister));
         new GameObject("SharingListener", typeof(Utils.SharingListener));
@@ -169,6 +174,8 @@ public static partial class Host
         GameManager.IsOpenedLastPlayerPackage = false;
         FeatureManager.UsedFeature.Clear();
         typeof(ScreenSizeHelper).GetField("_screenSize", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0f);
+        foreach (Type kept in new[] { typeof(DLC.ManagerSpecialEvents), typeof(DLC.ManagerSpecialOffer), typeof(SpecialEventTableRecordsManager) })
+            kept.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         ((System.Collections.IDictionary)typeof(PrefabsManager).GetField("PrefabsStorage", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 

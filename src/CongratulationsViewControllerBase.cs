@@ -7,12 +7,11 @@ public class CongratulationsViewControllerBase : ViewControllerBase
 {
     protected CongratulationsViewControllerBase(Type type) : base(type)
     {
-        throw new NotImplementedException("[events]");
     }
 
     /// <summary>Closes the popup (sender may be null).</summary>
     protected void OnCloseButtonClicked(GameObject sender)
     {
-        throw new NotImplementedException("[events]");
+        NavigationController.PopViewController();
     }
 }

@@ -98,10 +98,28 @@ namespace DLC
             }
         }
 
-        /// <summary>Downloads every file of the active special event, then calls onLoaded.</summary>
+        /// <summary>
+        /// Downloads every file of the active special event (SpecialEventContent.GetAllPathContent, and the pictures'
+        /// portrait copies that PictureSet.FilesFound asks for too), then calls onLoaded if all of them came.
+        /// </summary>
         public void LoadAllContentSpecialEvent(Action onLoaded)
         {
-            throw new NotImplementedException("[events]");
+            SpecialEventContent contents = ManagerSpecialEvents.Instance.ActiveEvent.Contents;
+            var files = contents.GetAllPathContent();
+            foreach (Picture p in contents.UsedPictureSet.Pictures)
+            {
+                files[URLManager.GetExternalPackageFilePath(p.Alias, p.Name + "_portrait")] = URLManager.GetPackageFilePath(p.Alias, p.Name + "_portrait");
+            }
+            int left = files.Count;
+            bool success = true;
+            foreach (var file in files)
+            {
+                MonoDownloader.Instance.StartDownload(file.Key, file.Value, task =>
+                {
+                    success &= task.IsSuccesfull;
+                    if (--left == 0 && success) onLoaded();
+                });
+            }
         }
     }
 }

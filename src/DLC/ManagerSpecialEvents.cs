@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using Assets.Scripts.Shared.Socialization;
+using DLC.Downloader;
+using SimpleJSON;
 using SmartLocalization;
+using UnityEngine;
 
 namespace DLC
 {
@@ -58,16 +62,69 @@ namespace DLC
             }
         }
 
-        /// <summary>Updates the active event on return from one of its games.</summary>
+        /// <summary>Updates the active event's progress and rewards from the saved games.</summary>
         public void TrackSpecialEvent()
         {
-            throw new NotImplementedException("[events]");
+            if (ActiveEvent != null)
+            {
+                ActiveEvent.SetCurrentProgress();
+                SaveInXML();
+            }
         }
 
         /// <summary>Gives the leaderboard reward of the active event.</summary>
         public void GetRewardCompetion(int countMoney, int countMagnet)
         {
-            throw new NotImplementedException("[events]");
+            ActiveEvent.GetRewardForCompetition(countMoney, countMagnet);
+            SaveInXML();
+        }
+
+        /// <summary>
+        /// When online, downloads the server's events.json (a JSON array of events) and offers.json, keeps them and
+        /// selects the active event (from the kept ones when a download fails); then calls onDone.
+        /// </summary>
+        public static void Fetch(Action onDone)
+        {
+            if (!InternetStatus.IsInternetAvailable)
+            {
+                onDone();
+                return;
+            }
+            download("events.json", Instance.update, () =>
+            {
+                Instance.SelectActiveEvent();
+                download("offers.json", ManagerSpecialOffer.Instance.Update, onDone);
+            });
+        }
+
+        private static void download(string file, Action<JSONArray> onParsed, Action next)
+        {
+            string path = Path.Combine(Application.temporaryCachePath, file);
+            MonoDownloader.Instance.StartDownload(ServerConst.SERVER_URL + "/" + file, path, task =>
+            {
+                try
+                {
+                    if (task.IsSuccesfull) onParsed(JSON.Parse(File.ReadAllText(path)).AsArray);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+                next();
+            });
+        }
+
+        /// <summary>Adds the events available now (SpecialEventHelper) or updates the kept ones with the same id.</summary>
+        private void update(JSONArray nodes)
+        {
+            foreach (JSONNode node in nodes.Where(SpecialEventHelper.IsAvailableSpecialEvent))
+            {
+                var fresh = new SpecialEvent(node);
+                SpecialEvent kept = Events.Find(e => e.Id == fresh.Id);
+                if (kept != null) kept.UpdateEvent(fresh);
+                else Events.Add(fresh);
+            }
+            SaveInXML();
         }
     }
 }

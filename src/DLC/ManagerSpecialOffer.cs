@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using SimpleJSON;
 
 namespace DLC
 {
@@ -38,5 +39,15 @@ namespace DLC
 
         /// <summary>The first kept offer running now, or null.</summary>
         public SpecialOffer ActiveOffer { get { return Offers.FirstOrDefault(o => o.IsActive); } }
+
+        /// <summary>Keeps the offers of the server's offers.json (a JSON array of offers) in place of the kept ones.</summary>
+        public void Update(JSONArray nodes)
+        {
+            Offers = nodes.Select(node => new SpecialOffer(node)).ToList();
+            using (Stream stream = new FileStream(_path, FileMode.Create))
+            {
+                serializer.Serialize(stream, this);
+            }
+        }
     }
 }

@@ -8,6 +8,9 @@ namespace DLC
         public string Id;
         /// <summary>Completion fraction (0..1) that gives the reward.</summary>
         public float Target;
+        /// <summary>"magnet" or "gold" (gold pieces), and how many.</summary>
+        public string Type;
+        public int Count;
         public bool IsAchieved { get; set; }
         /// <summary>Achieved but not yet shown to the player.</summary>
         public bool IsFirstAchived { get; set; }
@@ -16,11 +19,13 @@ namespace DLC
         {
         }
 
-        /// <summary>From an item of the event JSON's "rewards": {"id", "target"}.</summary>
+        /// <summary>From an item of the event JSON's "rewards": {"id", "target", "type", "count"}.</summary>
         public RewardSpecialEvent(JSONNode node)
         {
             Id = node["id"];
             Target = node["target"].AsFloat;
+            Type = node["type"];
+            Count = node["count"].AsInt;
         }
     }
 }

@@ -266,6 +266,11 @@ namespace DLC
 
         public void GetRewardForCompetition(int countMoney, int countMagnet)
         {
+            if (!competitionRewardIsReceived)
+            {
+                competitionRewardIsReceived = true;
+                Debug.Log("Competition reward: " + countMoney + " coins, " + countMagnet + " magnets");
+            }
         }
         
         public int AvailblePiecesForCurrentImg

@@ -12,14 +12,15 @@ public static class GameServerProgram
 {
     /// <summary>
     /// Serves dataFolder on http://127.0.0.1:port/ until the returned object is disposed. Scores live in memory.
+    /// Pictures (.png) are answered after pictureDelayMs, like a slow network.
     /// </summary>
-    public static IDisposable Start(string dataFolder, int port)
+    public static IDisposable Start(string dataFolder, int port, int pictureDelayMs = 0)
     {
         var listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
         var scores = new Dictionary<int, Dictionary<string, int>>();
-        var root = Path.GetFullPath(dataFolder);
+        var root = Path.GetFullPath(dataFolder) + Path.DirectorySeparatorChar;
         new Thread(() =>
         {
             while (listener.IsListening)
@@ -33,13 +34,13 @@ public static class GameServerProgram
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(_ => Answer(context, root, scores));
+                new Thread(() => Answer(context, root, scores, pictureDelayMs)) { IsBackground = true }.Start();
             }
         }) { IsBackground = true }.Start();
         return listener;
     }
 
-    static void Answer(HttpListenerContext context, string root, Dictionary<int, Dictionary<string, int>> scores)
+    static void Answer(HttpListenerContext context, string root, Dictionary<int, Dictionary<string, int>> scores, int pictureDelayMs)
     {
         var request = context.Request;
         var response = context.Response;
@@ -59,6 +60,7 @@ public static class GameServerProgram
                 if (file.StartsWith(root) && File.Exists(file))
                 {
                     body = File.ReadAllBytes(file);
+                    if (file.EndsWith(".png")) Thread.Sleep(pictureDelayMs);
                     response.Headers.Set(HttpResponseHeader.LastModified, File.GetLastWriteTimeUtc(file).ToString("R"));
                     response.ContentType = file.EndsWith(".png") ? "image/png" : "application/json";
                 }
@@ -117,13 +119,13 @@ public static class GameServerProgram
     }
 
     /// <summary>
-    /// dotnet run --project stubs/GameServer -- PORT [dataFolder]   (default folder: data beside the binary)
+    /// dotnet run --project stubs/GameServer -- PORT [dataFolder [pictureDelayMs]]   (default folder: data beside the binary)
     /// </summary>
     static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 5127;
         string folder = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "data");
-        using (Start(folder, port))
+        using (Start(folder, port, args.Length > 2 ? int.Parse(args[2]) : 0))
         {
             Console.WriteLine("Game server on http://127.0.0.1:" + port + " serving " + Path.GetFullPath(folder) + " (Ctrl+C stops)");
             Thread.Sleep(Timeout.Infinite);

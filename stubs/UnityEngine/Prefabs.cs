@@ -213,7 +213,7 @@ namespace UnityEngine
                 case JsonValueKind.Object:
                     if (Prop(v, "prefab") is JsonElement p)
                         return Resources.Load(p.GetString(), type);
-                    if (Blank(type))
+                    if (Blank(type) || typeof(Component).IsAssignableFrom(type) && Prop(v, "components") != null)
                         return Child(owner, name, v, type, depth, path);
                     object o = Activator.CreateInstance(type, true);
                     foreach (JsonProperty m in v.EnumerateObject())

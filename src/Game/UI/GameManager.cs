@@ -63,7 +63,7 @@ namespace Game.UI
             }
             else
             {
-                TriggerMenu();
+                onContentFetched(false);
             }
         }
 		
@@ -71,7 +71,7 @@ namespace Game.UI
 		{
 			// Unsubscribes first, so a later fetch does not reopen the menu a second time.
 			ContentLoader.OnFetchCompleted -= onContentFetched;
-			TriggerMenu ();
+			ManagerSpecialEvents.Fetch(onSpecialOfferJSONDownloaded);
 		}
 
 		private void onSpecialOfferJSONDownloaded()

@@ -388,6 +388,8 @@ namespace Game.UI
 
 		private void SaveProfile()
 		{
+			if (isNeedSave(settingsView.userNameInputField.value, Constants.USER_NICKNAME)) Constants.USER_NICKNAME = settingsView.userNameInputField.value;
+			if (isNeedSave(settingsView.emailInputField.value, SettingsManager.GetString("user_email"))) SettingsManager.SetString("user_email", settingsView.emailInputField.value);
 		}
 
 		private void OnNextSongClick(GameObject go)

@@ -27,9 +27,26 @@ namespace Game.UI
 
         Action _reposition;
 
+        /// <summary>
+        /// Shows the reward (magnet or gold piece, its count, the done mark when achieved); the done mark's fade is
+        /// followed by the fly-out, whose end hides it and calls reposition.
+        /// </summary>
         public void Init(RewardSpecialEvent reward, Action reposition)
         {
-
+            _reward = reward;
+            _reposition = reposition;
+            IdUsedReward = reward.Id;
+            bool magnet = reward.Type == "magnet";
+            Magnet.SetActive(magnet);
+            FlyMagnet.SetActive(magnet);
+            GoldPiece.SetActive(!magnet);
+            FlyGoldPiece.SetActive(!magnet);
+            labelReward.text = flyLabelReward.text = "+" + reward.Count;
+            BackgroundDone.SetActive(reward.IsAchieved);
+            _tweenAlpha = BackgroundDone.GetComponent<TweenAlpha>();
+            _tweenAlpha.AddOnFinished(new EventDelegate(StartFlySection));
+            _tweenPosition.AddOnFinished(new EventDelegate(StopPlay));
+            _tweenPosition.gameObject.SetActive(false);
         }
 
         public void RewardDone()

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
@@ -30,7 +29,7 @@ namespace SavedGames.Utils
         /// <summary>The saved game of that picture at that difficulty and rotation, or null.</summary>
         public static SavedGameInfo Find(Picture pic, int difficulty, bool rotation)
         {
-            throw new NotImplementedException("[events]");
+            return Games.Find(g => g.alias == pic.Alias && g.index == pic.IndexInPictureSet && g.difficulty == difficulty && g.rotation == rotation);
         }
     }
 }

@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Assets.Scripts.Shared.Engine.UI;
+using Assets.Scripts.Shared.Socialization;
+using DLC;
+using Game.UI;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// [server]: content fetch, preview and download of a new set, image of the day, run from the start command against
+/// the server stand-in (stubs/GameServer) on a free loopback port.
+/// </summary>
+public class ServerTests : IDisposable
+{
+    private readonly string data = Path.Combine(Path.GetTempPath(), "h8-server-" + Guid.NewGuid().ToString("N"));
+    private readonly int port;
+    private IDisposable server;
+
+    public ServerTests()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        ServerConst.SERVER_URL = "http://127.0.0.1:" + port;
+        StartServer(0);
+    }
+
+    public void Dispose()
+    {
+        server?.Dispose();
+        ServerConst.SERVER_URL = null;
+        Directory.Delete(data, true);
+    }
+
+    private void StartServer(int pictureDelayMs)
+    {
+        server?.Dispose();
+        server = GameServerProgram.Start(Path.Combine(AppContext.BaseDirectory, "data"), port, pictureDelayMs);
+    }
+
+    /// <summary>Boots (fetching the content when expired), closes the first start's news, opens the new set's preview.</summary>
+    private static PreviewPackageItem[] OpenPreview(string data)
+    {
+        Host.Boot(data);
+        Host.Execute("tap btnClose");
+        Host.Execute("tap Package_Cities");
+        Assert.IsType<PreviewPackageViewController>(NavigationController.TopController);
+        Assert.True(Engine.RunUntil(() => !UIManager.IsLoadingViewShown));
+        return UnityEngine.Object.FindObjectsOfType<PreviewPackageItem>();
+    }
+
+    private static bool Downloaded(string file)
+    {
+        return Engine.Log.Any(line => line.Contains("MonoDownloader: ") && line.Contains(file + " downloaded"));
+    }
+
+    [Fact]
+    public void ExpiredContentIsFetchedBeforeTheMenuOnceAndTheMenuOpensWithoutServer()
+    {
+        Host.Boot(data);
+        Assert.NotNull(GameObject.Find("Package_PokemonArts"));
+        Assert.Contains("ContentLoader: fetch done", Engine.Log);
+        Assert.Equal(PictureSetStatus.NOT_DOWNLOADED, Content.GetPictureSet("Cities").Status);
+        Assert.Equal(PictureSetStatus.AVAILABLE, Content.GetPictureSet("PokemonArts").Status);
+        Assert.NotNull(GameObject.Find("Package_Cities"));
+
+        Host.Boot(data);
+        Assert.NotNull(GameObject.Find("Package_PokemonArts"));
+        Assert.DoesNotContain(Engine.Log, line => line.StartsWith("ContentLoader: fetch"));
+        Assert.NotNull(Content.GetPictureSet("Cities"));
+
+        server.Dispose();
+        server = null;
+        Host.Boot(data + "-offline");
+        Directory.Delete(data + "-offline", true);
+        Assert.NotNull(GameObject.Find("Package_PokemonArts"));
+        Assert.Null(Content.GetPictureSet("Cities"));
+    }
+
+    [Fact]
+    public void PreviewDownloadsCoversOnFirstVisitReadsThemLaterAndZooms()
+    {
+        PreviewPackageItem[] items = OpenPreview(data);
+        Assert.Equal(3, items.Length);
+        Assert.All(items, item => Assert.True(item.TextureLoaded()));
+        Assert.True(Downloaded("/Packages/Cities/Covers/c1.png"));
+
+        Host.Execute("tap Preview_c1");
+        Assert.IsType<ZoomViewController>(NavigationController.TopController);
+        Assert.Equal("c1", UnityEngine.Object.FindObjectOfType<ZoomView>().picture.mainTexture.name);
+        Host.Execute("back");
+        Host.Execute("back");
+        Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
+
+        Engine.ClearLog();
+        Host.Execute("tap Package_Cities");
+        Assert.All(UnityEngine.Object.FindObjectsOfType<PreviewPackageItem>(), item => Assert.True(item.TextureLoaded()));
+        Assert.DoesNotContain(Engine.Log, line => line.Contains("MonoDownloader: "));
+    }
+
+    [Fact]
+    public void DownloadFetchesEveryPictureThenTheMenuOpensOnTheSet()
+    {
+        OpenPreview(data);
+        Host.Execute("tap btnDownload");
+        Assert.True(Engine.RunUntil(() => NavigationController.TopController is PlayPackageViewController));
+        PictureSet set = Content.GetPictureSet("Cities");
+        Assert.Equal(PictureSetStatus.AVAILABLE, set.Status);
+        Assert.True(set.FilesFound);
+        Assert.Equal("Cities", GameState.PictureSetAlias);
+        Assert.NotNull(GameObject.Find("Picture_c2"));
+
+        Host.Boot(data);
+        Assert.Equal(PictureSetStatus.AVAILABLE, Content.GetPictureSet("Cities").Status);
+    }
+
+    [Fact]
+    public void BackDuringTheDownloadCancelsIt()
+    {
+        StartServer(1000);
+        OpenPreview(data);
+        Host.Execute("tap btnDownload");
+        Assert.True(UnityEngine.Object.FindObjectOfType<DownloadPreviewedPackage>().isDownloading);
+        Host.Execute("back");
+        Host.Execute("wait 1.5");
+        Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
+        Assert.Equal(PictureSetStatus.NOT_DOWNLOADED, Content.GetPictureSet("Cities").Status);
+        Assert.False(File.Exists(Content.GetPictureSet("Cities").Pictures[0].TexturePath));
+        Assert.NotEqual("Cities", GameState.PictureSetAlias);
+    }
+
+    [Fact]
+    public void ImageOfTheDayOpensFromTheMenuAndOfflineShowsNoConnection()
+    {
+        Host.Boot(data);
+        Host.Execute("tap btnClose");
+        Host.Execute("tap btnImageOfTheDay");
+        Assert.True(Engine.RunUntil(() => GameObject.Find("Picture_iotd0") != null));
+        Assert.IsType<ImageOfTheDayViewController>(NavigationController.TopController);
+        Assert.Equal("iotd0", GameObject.Find("Picture_iotd0").GetComponent<PlayPackageItem>().packageTexture.mainTexture.name);
+        Host.Execute("back");
+        Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
+
+        Engine.Reachability = NetworkReachability.NotReachable;
+        Host.Execute("tap btnImageOfTheDay");
+        Assert.IsType<PopUpOKViewViewController>(NavigationController.TopController);
+    }
+}
