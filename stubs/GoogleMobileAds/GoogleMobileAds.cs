@@ -1,32 +1,20 @@
 // Stand-in for the Google Mobile Ads plugin (namespace GoogleMobileAds.Api): an ad service where every ad loads, shows and closes; each call writes one log line.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
-        public List<string> TestDevices { get; private set; }
-
         public class Builder
         {
-            private readonly List<string> m_TestDevices = new List<string>();
-
-            public Builder AddTestDevice(string deviceId)
-            {
-                m_TestDevices.Add(deviceId);
-                return this;
-            }
-
-            public AdRequest Build() { return new AdRequest { TestDevices = new List<string>(m_TestDevices) }; }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
     public class AdSize
     {
         public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
 
         public int Width { get; private set; }
         public int Height { get; private set; }
@@ -38,7 +26,7 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
@@ -132,23 +120,17 @@ namespace GoogleMobileAds.Api
 
         public static RewardBasedVideoAd Instance { get { return s_Instance ?? (s_Instance = new RewardBasedVideoAd()); } }
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 
         private RewardBasedVideoAd() { }
 
-        /// <summary>The video is loaded on the next frame (then IsLoaded and OnAdLoaded).</summary>
+        /// <summary>The video is loaded on the next frame (then IsLoaded).</summary>
         public void LoadAd(AdRequest request, string adUnitId)
         {
             Debug.Log("AdMob RewardBasedVideoAd.LoadAd " + adUnitId);
-            Engine.Post(() =>
-            {
-                m_Loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+            Engine.Post(() => m_Loaded = true);
         }
 
         public bool IsLoaded() { return m_Loaded; }

@@ -6,11 +6,7 @@ public class UIWidgetContainer : MonoBehaviour { }
 
 public class UIButtonColor : UIWidgetContainer
 {
-    public enum State { Normal, Hover, Pressed, Disabled }
-
-    private State mState = State.Normal;
-
-    public State state { get { return mState; } set { SetState(value, false); } }
+    public enum State { Normal, Disabled }
 
     /// <summary>False when the component or the object's collider is disabled; setting it switches the collider
     /// (or, without one, the component) and the state (Normal or Disabled).</summary>
@@ -30,7 +26,7 @@ public class UIButtonColor : UIWidgetContainer
         }
     }
 
-    public virtual void SetState(State state, bool instant) { mState = state; }
+    public virtual void SetState(State state, bool instant) { }
 }
 
 public class UIButton : UIButtonColor
@@ -41,9 +37,6 @@ public class UIButton : UIButtonColor
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
     public string disabledSprite;
-
-    /// <summary>The sprite shown in the Normal state (by default the object's UISprite's name at Awake).</summary>
-    public string normalSprite { get { return mNormalSprite; } set { mNormalSprite = value; SetState(state, true); } }
 
     protected virtual void Awake()
     {
@@ -56,7 +49,6 @@ public class UIButton : UIButtonColor
 
     public override void SetState(State state, bool instant)
     {
-        base.SetState(state, instant);
         UISprite sprite = GetComponent<UISprite>();
         string name = state == State.Disabled && !string.IsNullOrEmpty(disabledSprite) ? disabledSprite : mNormalSprite;
         if (sprite != null && !string.IsNullOrEmpty(name))
@@ -81,7 +73,6 @@ public class UIToggle : UIWidgetContainer
 {
     /// <summary>The enabled toggles (groups are kept among these).</summary>
     public static List<UIToggle> list = new List<UIToggle>();
-    public static UIToggle current;
 
     private bool mValue;
 
@@ -89,13 +80,8 @@ public class UIToggle : UIWidgetContainer
     public int group;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    /// <summary>Setting a different value runs onChange (with <see cref="current"/> set).</summary>
+    /// <summary>Setting a different value runs onChange.</summary>
     public bool value { get { return mValue; } set { Set(value); } }
-
-    public static UIToggle GetActiveToggle(int group)
-    {
-        return list.Find(t => t != null && t.group == group && t.mValue);
-    }
 
     protected virtual void OnEnable() { list.Add(this); }
     protected virtual void OnDisable() { list.Remove(this); }
@@ -127,22 +113,17 @@ public class UIToggle : UIWidgetContainer
                 }
             }
         }
-        UIToggle previous = current;
-        current = this;
         EventDelegate.Execute(onChange);
-        current = previous;
     }
 }
 
 public class UIProgressBar : UIWidgetContainer
 {
-    public static UIProgressBar current;
-
     private float mValue = 1f;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    /// <summary>0..1 (clamped); a change runs onChange (with <see cref="current"/> set).</summary>
+    /// <summary>0..1 (clamped); a change runs onChange.</summary>
     public float value
     {
         get { return mValue; }
@@ -155,10 +136,7 @@ public class UIProgressBar : UIWidgetContainer
             }
             mValue = v;
             ForceUpdate();
-            UIProgressBar previous = current;
-            current = this;
             EventDelegate.Execute(onChange);
-            current = previous;
         }
     }
 
@@ -170,84 +148,42 @@ public class UISlider : UIProgressBar { }
 
 public class UITable : UIWidgetContainer
 {
-    public delegate void OnReposition();
-
-    public bool repositionNow;
-    public OnReposition onReposition;
-
-    protected virtual void LateUpdate()
-    {
-        if (repositionNow)
-        {
-            Reposition();
-        }
-    }
-
-    /// <summary>Would lay out the children (layout is not done); calls onReposition.</summary>
-    public virtual void Reposition()
-    {
-        repositionNow = false;
-        onReposition?.Invoke();
-    }
+    /// <summary>Would lay out the children (layout is not done).</summary>
+    public virtual void Reposition() { }
 }
 
 public class UIGrid : UIWidgetContainer
 {
-    public delegate void OnReposition();
-
-    public bool repositionNow;
-    public OnReposition onReposition;
-
-    protected virtual void LateUpdate()
-    {
-        if (repositionNow)
-        {
-            Reposition();
-        }
-    }
-
-    /// <summary>Would lay out the children (layout is not done); calls onReposition.</summary>
-    public virtual void Reposition()
-    {
-        repositionNow = false;
-        onReposition?.Invoke();
-    }
+    /// <summary>Would lay out the children (layout is not done).</summary>
+    public virtual void Reposition() { }
 }
 
 public class UIInput : MonoBehaviour
 {
-    public static UIInput current;
-
     private string mValue = "";
     private string mDefaultText;
 
     /// <summary>Shows the value, or the default text while the value is empty.</summary>
     public UILabel label;
-    public int characterLimit;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
     /// <summary>The text shown while empty (by default the label's text at Awake).</summary>
     public string defaultText { get { return mDefaultText ?? ""; } set { mDefaultText = value; UpdateLabel(); } }
 
-    /// <summary>Setting a different value (cut to characterLimit) updates the label and runs onChange.</summary>
+    /// <summary>Setting a different value updates the label and runs onChange.</summary>
     public string value
     {
         get { return mValue; }
         set
         {
             string v = value ?? "";
-            if (characterLimit > 0 && v.Length > characterLimit)
-            {
-                v = v.Substring(0, characterLimit);
-            }
             if (mValue == v)
             {
                 return;
             }
             mValue = v;
             UpdateLabel();
-            Run(onChange);
+            EventDelegate.Execute(onChange);
         }
     }
 
@@ -257,17 +193,6 @@ public class UIInput : MonoBehaviour
         {
             mDefaultText = label.text;
         }
-    }
-
-    /// <summary>Runs onSubmit (what the keyboard's Done key does).</summary>
-    public void Submit() { Run(onSubmit); }
-
-    private void Run(List<EventDelegate> list)
-    {
-        UIInput previous = current;
-        current = this;
-        EventDelegate.Execute(list);
-        current = previous;
     }
 
     private void UpdateLabel()

@@ -8,21 +8,14 @@ public class EventDelegate
 
     private readonly Callback mCallback;
 
-    /// <summary>Removed from its list after its first run by <see cref="Execute(List{EventDelegate})"/>.</summary>
-    public bool oneShot;
-
     public EventDelegate(Callback call) { mCallback = call; }
 
-    public bool isValid { get { return mCallback != null; } }
-
-    public bool Execute()
+    public void Execute()
     {
-        if (mCallback == null)
+        if (mCallback != null)
         {
-            return false;
+            mCallback();
         }
-        mCallback();
-        return true;
     }
 
     /// <summary>Runs every delegate of the list (a copy of it, so callbacks may change the list).</summary>
@@ -34,52 +27,20 @@ public class EventDelegate
         }
         foreach (EventDelegate del in list.ToArray())
         {
-            if (del == null)
+            if (del != null)
             {
-                continue;
-            }
-            del.Execute();
-            if (del.oneShot)
-            {
-                list.Remove(del);
+                del.Execute();
             }
         }
     }
 
     /// <summary>Adds the delegate unless an equal one (same callback) is already there.</summary>
-    public static void Add(List<EventDelegate> list, EventDelegate del, bool oneShot = false)
+    public static void Add(List<EventDelegate> list, EventDelegate del)
     {
-        if (list == null || del == null || list.Contains(del))
+        if (list != null && del != null && !list.Contains(del))
         {
-            return;
+            list.Add(del);
         }
-        del.oneShot = oneShot || del.oneShot;
-        list.Add(del);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot = false)
-    {
-        var del = new EventDelegate(callback);
-        Add(list, del, oneShot);
-        return del;
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        list.Clear();
-        list.Add(del);
-    }
-
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        var del = new EventDelegate(callback);
-        Set(list, del);
-        return del;
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        return list != null && list.Remove(new EventDelegate(callback));
     }
 
     public override bool Equals(object obj)
@@ -90,22 +51,14 @@ public class EventDelegate
     public override int GetHashCode() { return mCallback != null ? mCallback.GetHashCode() : 0; }
 }
 
-/// <summary>Gets NGUI's event messages (OnClick, OnPress, ...) on its object and calls the matching delegate.</summary>
+/// <summary>Gets NGUI's click message (OnClick) on its object and calls onClick.</summary>
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
-    public BoolDelegate onPress;
-    public VectorDelegate onDrag;
 
     protected void OnClick() { onClick?.Invoke(gameObject); }
-    protected void OnDoubleClick() { onDoubleClick?.Invoke(gameObject); }
-    protected void OnPress(bool isPressed) { onPress?.Invoke(gameObject, isPressed); }
-    protected void OnDrag(Vector2 delta) { onDrag?.Invoke(gameObject, delta); }
 
     /// <summary>The object's listener, added when it has none.</summary>
     public static UIEventListener Get(GameObject go)

@@ -7,46 +7,31 @@ public abstract class UIRect : MonoBehaviour
     public class AnchorPoint
     {
         public Transform target;
-        public float relative;
-        public int absolute;
-
-        public AnchorPoint() { }
-        public AnchorPoint(float relative) { this.relative = relative; }
     }
 
-    public AnchorPoint leftAnchor = new AnchorPoint(0f);
-    public AnchorPoint rightAnchor = new AnchorPoint(1f);
-    public AnchorPoint bottomAnchor = new AnchorPoint(0f);
-    public AnchorPoint topAnchor = new AnchorPoint(1f);
+    public AnchorPoint leftAnchor = new AnchorPoint();
+    public AnchorPoint rightAnchor = new AnchorPoint();
+    public AnchorPoint bottomAnchor = new AnchorPoint();
+    public AnchorPoint topAnchor = new AnchorPoint();
 
     private float mAlpha = 1f;
 
     public GameObject cachedGameObject { get { return gameObject; } }
-    public Transform cachedTransform { get { return transform; } }
-    public virtual float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-    public bool isAnchored { get { return leftAnchor.target || rightAnchor.target || bottomAnchor.target || topAnchor.target; } }
+    public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 
     /// <summary>Public like NGUI's, so a change (e.g. a flip) can be applied at once.</summary>
-    public void Update() { OnUpdate(); }
-
-    protected virtual void OnUpdate() { }
+    public void Update() { }
 }
 
 public class UIWidget : UIRect
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-
     private int mWidth = 100;
     private int mHeight = 100;
-    private Color mColor = Color.white;
 
     public int depth;
-    public Pivot pivot = Pivot.Center;
 
     public int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); } }
     public int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); } }
-    public Color color { get { return mColor; } set { mColor = value; } }
-    public override float alpha { get { return mColor.a; } set { mColor.a = Mathf.Clamp01(value); } }
     public virtual Texture mainTexture { get { return null; } set { } }
 
     public void SetDimensions(int w, int h)
@@ -63,18 +48,14 @@ public class UILabel : UIWidget
 {
     private string mText = "";
 
-    public int fontSize = 16;
     public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
-
-    private float mFillAmount = 1f;
+    public enum Flip { Nothing, Vertically }
 
     public Flip flip = Flip.Nothing;
-    public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 
     public override void MakePixelPerfect()
     {
@@ -92,12 +73,7 @@ public class UISprite : UIBasicSprite
     public string spriteName;
 }
 
-public class UI2DSprite : UIBasicSprite
-{
-    public Sprite sprite2D { get; set; }
-
-    public override Texture mainTexture { get { return sprite2D != null ? sprite2D.texture : null; } set { } }
-}
+public class UI2DSprite : UIBasicSprite { }
 
 public class UITexture : UIBasicSprite
 {

@@ -10,35 +10,22 @@ using System.Text.Json;
 namespace SimpleJSON
 {
     /// <summary>
-    /// A JSON value. A missing key or index answers a <see cref="JSONLazyCreator"/>, which compares equal to null
+    /// A JSON value. A missing key answers a <see cref="JSONLazyCreator"/>, which compares equal to null
     /// (so <c>node["x"] != null</c> checks work) and converts to a null string, 0, false and an empty array.
     /// </summary>
     public abstract class JSONNode
     {
         public virtual JSONNode this[string key] { get { return new JSONLazyCreator(); } set { } }
-        public virtual JSONNode this[int index] { get { return new JSONLazyCreator(); } set { } }
         public virtual int Count { get { return 0; } }
-        public virtual string Value { get { return ""; } set { } }
-        public virtual IEnumerable<string> Keys { get { return Enumerable.Empty<string>(); } }
-        public virtual IEnumerable<JSONNode> Children { get { return Enumerable.Empty<JSONNode>(); } }
+        public virtual string Value { get { return ""; } }
 
         public virtual void Add(string key, JSONNode item) { }
         public void Add(JSONNode item) { Add(null, item); }
-        public virtual JSONNode Remove(string key) { return null; }
 
-        public virtual int AsInt { get { return (int)AsDouble; } set { Value = value.ToString(CultureInfo.InvariantCulture); } }
-        public virtual long AsLong { get { return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l) ? l : (long)AsDouble; } set { Value = value.ToString(CultureInfo.InvariantCulture); } }
-        public virtual float AsFloat { get { return (float)AsDouble; } set { Value = value.ToString(CultureInfo.InvariantCulture); } }
-        public virtual double AsDouble
-        {
-            get { return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; }
-            set { Value = value.ToString(CultureInfo.InvariantCulture); }
-        }
-        public virtual bool AsBool
-        {
-            get { return bool.TryParse(Value, out bool b) ? b : AsDouble != 0; }
-            set { Value = value ? "true" : "false"; }
-        }
+        public virtual int AsInt { get { return (int)AsDouble; } }
+        public virtual float AsFloat { get { return (float)AsDouble; } }
+        public virtual double AsDouble { get { return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; } }
+        public virtual bool AsBool { get { return bool.TryParse(Value, out bool b) ? b : AsDouble != 0; } }
         public virtual JSONArray AsArray { get { return this as JSONArray; } }
         public virtual JSONClass AsObject { get { return this as JSONClass; } }
 
@@ -60,8 +47,6 @@ namespace SimpleJSON
         public static implicit operator string(JSONNode d) { return d == null ? null : d.Value; }
         public static implicit operator JSONNode(string s) { return s == null ? new JSONNull() : new JSONData(s); }
         public static implicit operator JSONNode(int n) { return new JSONData(n.ToString(CultureInfo.InvariantCulture), JSONData.Kind.Number); }
-        public static implicit operator JSONNode(long n) { return new JSONData(n.ToString(CultureInfo.InvariantCulture), JSONData.Kind.Number); }
-        public static implicit operator JSONNode(float n) { return new JSONData(n.ToString("R", CultureInfo.InvariantCulture), JSONData.Kind.Number); }
         public static implicit operator JSONNode(double n) { return new JSONData(n.ToString("R", CultureInfo.InvariantCulture), JSONData.Kind.Number); }
         public static implicit operator JSONNode(bool b) { return new JSONData(b ? "true" : "false", JSONData.Kind.Bool); }
 
@@ -90,8 +75,8 @@ namespace SimpleJSON
         public enum Kind { String, Number, Bool }
 
         internal static readonly JavaScriptEncoder Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping;
-        private string m_Data;
-        private Kind m_Kind;
+        private readonly string m_Data;
+        private readonly Kind m_Kind;
 
         public JSONData(string value, Kind kind = Kind.String)
         {
@@ -99,7 +84,7 @@ namespace SimpleJSON
             m_Kind = kind;
         }
 
-        public override string Value { get { return m_Data; } set { m_Data = value; m_Kind = Kind.String; } }
+        public override string Value { get { return m_Data; } }
 
         public override string ToString()
         {
@@ -113,7 +98,7 @@ namespace SimpleJSON
         public override string ToString() { return "null"; }
     }
 
-    /// <summary>What a missing key or index answers: null, but AsArray/AsObject give an empty (detached) node.</summary>
+    /// <summary>What a missing key answers: null, but AsArray/AsObject give an empty (detached) node.</summary>
     public class JSONLazyCreator : JSONNull
     {
         public override JSONArray AsArray { get { return new JSONArray(); } }
@@ -124,36 +109,10 @@ namespace SimpleJSON
     {
         private readonly List<JSONNode> m_List = new List<JSONNode>();
 
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < m_List.Count ? m_List[index] : new JSONLazyCreator(); }
-            set
-            {
-                if (index >= 0 && index < m_List.Count)
-                {
-                    m_List[index] = value;
-                }
-                else
-                {
-                    m_List.Add(value);
-                }
-            }
-        }
         public override JSONNode this[string key] { get { return new JSONLazyCreator(); } set { m_List.Add(value); } }
         public override int Count { get { return m_List.Count; } }
-        public override IEnumerable<JSONNode> Children { get { return m_List; } }
 
         public override void Add(string key, JSONNode item) { m_List.Add(item ?? new JSONNull()); }
-
-        public JSONNode Remove(int index)
-        {
-            JSONNode node = this[index];
-            if (index >= 0 && index < m_List.Count)
-            {
-                m_List.RemoveAt(index);
-            }
-            return node;
-        }
 
         public IEnumerator<JSONNode> GetEnumerator() { return m_List.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -171,21 +130,9 @@ namespace SimpleJSON
             get { return key != null && m_Dict.TryGetValue(key, out JSONNode node) ? node : new JSONLazyCreator(); }
             set { m_Dict[key] = value ?? new JSONNull(); }
         }
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < m_Dict.Count ? m_Dict.GetAt(index).Value : new JSONLazyCreator(); }
-            set { if (index >= 0 && index < m_Dict.Count) m_Dict.SetAt(index, value); }
-        }
         public override int Count { get { return m_Dict.Count; } }
-        public override IEnumerable<string> Keys { get { return m_Dict.Keys; } }
-        public override IEnumerable<JSONNode> Children { get { return m_Dict.Values; } }
 
         public override void Add(string key, JSONNode item) { this[key ?? Guid.NewGuid().ToString()] = item; }
-
-        public override JSONNode Remove(string key)
-        {
-            return m_Dict.Remove(key, out JSONNode node) ? node : null;
-        }
 
         public IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator() { return m_Dict.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -195,9 +142,6 @@ namespace SimpleJSON
             return "{" + string.Join(",", m_Dict.Select(kv => new JSONData(kv.Key).ToString() + ":" + kv.Value.ToString())) + "}";
         }
     }
-
-    /// <summary>The newer SimpleJSON name of <see cref="JSONClass"/>.</summary>
-    public class JSONObject : JSONClass { }
 
     public static class JSON
     {

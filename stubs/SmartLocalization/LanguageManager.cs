@@ -11,16 +11,12 @@ namespace SmartLocalization
     public class SmartCultureInfo
     {
         public string languageCode;
-        public string englishName;
         public string nativeName;
-        public bool isRightToLeft;
 
-        public SmartCultureInfo(string languageCode, string englishName, string nativeName, bool isRightToLeft)
+        public SmartCultureInfo(string languageCode, string nativeName)
         {
             this.languageCode = languageCode;
-            this.englishName = englishName;
             this.nativeName = nativeName;
-            this.isRightToLeft = isRightToLeft;
         }
 
         public override string ToString() { return languageCode; }
@@ -29,7 +25,7 @@ namespace SmartLocalization
     /// <summary>
     /// The languages are the text assets Resources/Localization/&lt;code&gt;.txt (code e.g. "en", "de"). Each holds one
     /// <c>key=value</c> per line (blank lines and lines starting with # are skipped, <c>\n</c> in a value is a newline);
-    /// the keys <c>_NativeName</c>, <c>_EnglishName</c> and <c>_RightToLeft</c> (true/false) describe the language.
+    /// the key <c>_NativeName</c> names the language.
     /// The first access loads the device's language if there is a file for it, else "en", else the first language.
     /// </summary>
     public class LanguageManager : MonoBehaviour
@@ -58,16 +54,11 @@ namespace SmartLocalization
             }
         }
 
-        public static bool HasInstance { get { return s_Instance != null; } }
-
         public SmartCultureInfo CurrentlyLoadedCulture { get; private set; }
         public string LoadedLanguage { get { return CurrentlyLoadedCulture != null ? CurrentlyLoadedCulture.languageCode : null; } }
 
         /// <summary>Key → text of the loaded language.</summary>
         public Dictionary<string, string> RawTextDatabase { get; private set; } = new Dictionary<string, string>();
-        public Dictionary<string, string> LanguageDatabase { get { return RawTextDatabase; } }
-
-        public int NumberOfSupportedLanguages { get { return Languages.Count; } }
 
         private List<SmartCultureInfo> Languages
         {
@@ -78,9 +69,7 @@ namespace SmartLocalization
                     m_Languages = new List<SmartCultureInfo>();
                     foreach (string code in FindLanguageCodes())
                     {
-                        Dictionary<string, string> db = Read(code);
-                        m_Languages.Add(new SmartCultureInfo(code, Get(db, "_EnglishName") ?? code, Get(db, "_NativeName") ?? code,
-                            string.Equals(Get(db, "_RightToLeft"), "true", StringComparison.OrdinalIgnoreCase)));
+                        m_Languages.Add(new SmartCultureInfo(code, Get(Read(code), "_NativeName") ?? code));
                     }
                 }
                 return m_Languages;
@@ -90,19 +79,11 @@ namespace SmartLocalization
         /// <summary>The text of key in the loaded language, null when it has none.</summary>
         public string GetTextValue(string key) { return Get(RawTextDatabase, key); }
 
-        public bool HasKey(string key) { return key != null && RawTextDatabase.ContainsKey(key); }
-
         /// <summary>The languages that have a file (the same objects on every call, CurrentlyLoadedCulture among them).</summary>
         public List<SmartCultureInfo> GetSupportedLanguages() { return new List<SmartCultureInfo>(Languages); }
 
-        public bool IsLanguageSupported(string languageCode) { return Find(languageCode) != null; }
-
-        public bool IsLanguageSupported(SmartCultureInfo culture) { return culture != null && IsLanguageSupported(culture.languageCode); }
-
         /// <summary>The device's language (Engine.DeviceLanguage) if it has a file, else null.</summary>
         public SmartCultureInfo GetDeviceCultureIfSupported() { return Find(Engine.DeviceLanguage); }
-
-        public void ChangeLanguage(SmartCultureInfo culture) { ChangeLanguage(culture != null ? culture.languageCode : null); }
 
         /// <summary>Loads the language's texts and raises OnChangeLanguage; an unsupported code is logged and ignored.</summary>
         public void ChangeLanguage(string languageCode)
@@ -123,7 +104,7 @@ namespace SmartLocalization
             SmartCultureInfo culture = GetDeviceCultureIfSupported() ?? Find("en") ?? Languages.FirstOrDefault();
             if (culture != null)
             {
-                ChangeLanguage(culture);
+                ChangeLanguage(culture.languageCode);
             }
         }
 

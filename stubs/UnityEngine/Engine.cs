@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): the player loop itself — what the host and tests drive (frames, scenes, device state),
-// object lifecycle messages, coroutines, Invoke, end-of-frame destruction; plus Time, Input and Debug.
+// object lifecycle messages, coroutines, end-of-frame destruction; plus Time, Input and Debug.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -18,8 +18,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<(MonoBehaviour owner, string method, float time, float repeat)> invokes = new();
-        static readonly List<(Object obj, float time)> toDestroy = new();
+        static readonly List<Object> toDestroy = new List<Object>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly List<string> sceneOrder = new List<string>();
@@ -49,7 +48,6 @@ namespace UnityEngine
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
-            invokes.Clear();
             toDestroy.Clear();
             while (posted.TryDequeue(out _)) { }
             scenes.Clear();
@@ -130,7 +128,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>One frame: posted actions, scene loads, timers, Start, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
+        /// <summary>One frame: posted actions, scene loads, Start, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
         public static void Frame()
         {
             if (HasQuit)
@@ -145,19 +143,12 @@ namespace UnityEngine
                 while (posted.TryDequeue(out Action a))
                     Guard(a);
                 SceneManager.Step();
-                foreach (var (obj, time) in toDestroy.ToArray())
-                    if (time > 0 && time <= Time.time)
-                    {
-                        toDestroy.Remove((obj, time));
-                        DestroyLater(obj, 0f);
-                    }
                 RunCoroutines(c => c.wait is WaitForFixedUpdate);
                 StartPending();
                 foreach (MonoBehaviour b in behaviours.ToArray())
                     if (b.live && b.started)
                         CallMessage(b, "Update", null);
                 RunCoroutines(c => !(c.wait is WaitForEndOfFrame || c.wait is WaitForFixedUpdate));
-                RunInvokes();
                 foreach (MonoBehaviour b in behaviours.ToArray())
                     if (b.live && b.started)
                         CallMessage(b, "LateUpdate", null);
@@ -190,23 +181,6 @@ namespace UnityEngine
                     }
             }
         }
-
-        static void RunInvokes()
-        {
-            foreach (var inv in invokes.ToArray())
-            {
-                if (inv.time > Time.time || !invokes.Remove(inv))
-                    continue;
-                if (inv.owner == null)
-                    continue;
-                if (inv.repeat > 0)
-                    invokes.Add((inv.owner, inv.method, inv.time + inv.repeat, inv.repeat));
-                if (inv.owner.live)
-                    CallMessage(inv.owner, inv.method, null);
-            }
-        }
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            invokes.Add((owner, method, Time.time + Math.Max(0f, time), repeat));
 
         internal static void Quit()
         {
@@ -259,22 +233,17 @@ namespace UnityEngine
         }
         internal static bool HasMessage(Type type, string name) => FindMessage(type, name) != null;
 
-        /// <summary>Calls a message (its one parameter gets arg); an IEnumerator result runs as a coroutine if asked. Exceptions are logged.</summary>
-        internal static object CallMessage(Object target, string name, object arg, bool coroutine = true)
+        /// <summary>Calls a message (its one parameter gets arg); an IEnumerator result runs as a coroutine. Exceptions are logged.</summary>
+        internal static void CallMessage(Object target, string name, object arg)
         {
             MethodInfo m = FindMessage(target.GetType(), name);
             if (m == null)
-                return null;
+                return;
             try
             {
                 object result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (coroutine && result is IEnumerator e && target is MonoBehaviour mb)
-                {
-                    Coroutine c = StartCoroutine(mb, e);
-                    if (c != null)
-                        c.method = name;
-                }
-                return result;
+                if (result is IEnumerator e && target is MonoBehaviour mb)
+                    StartCoroutine(mb, e);
             }
             catch (TargetInvocationException e)
             {
@@ -284,7 +253,6 @@ namespace UnityEngine
             {
                 Debug.LogError("Message " + name + " on " + target.name + ": " + e.Message);
             }
-            return null;
         }
 
         static void Broadcast(string message, object arg)
@@ -326,22 +294,19 @@ namespace UnityEngine
         }
 
         // ---- destruction
-        internal static void DestroyLater(Object obj, float t)
+        internal static void DestroyLater(Object obj)
         {
-            if (obj == null)
-                return;
-            toDestroy.Add((obj, t > 0 ? Time.time + t : 0f));
+            if (obj != null)
+                toDestroy.Add(obj);
         }
         static void DestroyPending()
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 100 && toDestroy.Count > 0; i++)
             {
-                var now = toDestroy.Where(d => d.time <= 0).ToArray();
-                if (now.Length == 0)
-                    return;
-                toDestroy.RemoveAll(d => d.time <= 0);
-                foreach (var d in now)
-                    DestroyNow(d.obj);
+                Object[] now = toDestroy.ToArray();
+                toDestroy.Clear();
+                foreach (Object obj in now)
+                    DestroyNow(obj);
             }
         }
 
@@ -483,55 +448,29 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3;
-        internal static float levelLoadTime;
-        internal static float Realtime => realtimeSinceStartup;
+        internal static float Realtime { get; private set; }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
+            time = deltaTime = Realtime = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
         internal static void Advance(float realDelta, float now)
         {
-            unscaledDeltaTime = Math.Min(realDelta, maximumDeltaTime);
-            deltaTime = unscaledDeltaTime * timeScale;
-            unscaledTime += unscaledDeltaTime;
+            deltaTime = Math.Min(realDelta, 1f / 3); // Unity's default maximumDeltaTime
             time += deltaTime;
-            realtimeSinceStartup = now;
+            Realtime = now;
             frameCount++;
         }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323, Mouse1, Mouse2,
-    }
+    public enum KeyCode { Escape = 27 }
 
     public static partial class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
-        public static int touchCount => 0;
-        public static bool anyKeyDown => down.Count > 0;
-        public static bool multiTouchEnabled { get; set; }
 
         internal static void Press(KeyCode key) { lock (pressed) pressed.Add(key); }
         internal static void Reset() { lock (pressed) pressed.Clear(); down.Clear(); }
@@ -549,17 +488,9 @@ namespace UnityEngine
     public static partial class Debug
     {
         public static void Log(object message) => Engine.Record(Text(message));
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Engine.Record("Warning: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Engine.Record("Error: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Engine.Record("Exception: " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static bool isDebugBuild => true;
         static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 }

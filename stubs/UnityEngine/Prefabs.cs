@@ -26,8 +26,6 @@ namespace UnityEngine
                 return asset;
             if (asset is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance))
                 return go.GetComponent(systemTypeInstance);
-            if (asset is Texture2D tex && systemTypeInstance == typeof(Sprite))
-                return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             return null;
         }
         public static T[] LoadAll<T>(string path) where T : Object
@@ -38,13 +36,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
                 .Select(n => Load<T>(path.TrimEnd('/') + "/" + n)).Where(a => a != null).ToArray();
         }
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Finish();
-            return op;
-        }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static Object LoadAsset(string path)
         {
@@ -324,11 +315,10 @@ namespace UnityEngine
         // ---- cloning a live object (or a part of an asset)
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, Transform parent)
         {
-            var g = new GameObject(src.name) { layer = src.layer, tag = src.tag, m_active = src.m_active };
+            var g = new GameObject(src.name) { m_active = src.m_active };
             map[src] = g;
             map[src.transform] = g.transform;
             g.transform.localPosition = src.transform.localPosition;
-            g.transform.localRotation = src.transform.localRotation;
             g.transform.localScale = src.transform.localScale;
             if (parent != null)
                 g.transform.SetParent(parent, false);
