@@ -68,11 +68,33 @@ public class MusicPlayer : MonoBehaviour
         Play();
     }
 
-    public void Next() { Select(1); }
-    public void Prev() { Select(playlist.Length - 1); }
-    public void Play() { Select(0); source.Play(); }
-    public void Stop() { source.Stop(); }
-    public void Loop() { source.loop = !source.loop; }
+    public void Next()
+    {
+        Select(1);
+    }
+
+    public void Prev()
+    {
+        Select(playlist.Length - 1);
+    }
+
+    /// <summary>Plays the kept track from its start.</summary>
+    public void Play()
+    {
+        Select(0);
+        source.Play();
+    }
+
+    public void Stop()
+    {
+        source.Stop();
+    }
+
+    /// <summary>Switches repeating the track on or off.</summary>
+    public void Loop()
+    {
+        source.loop = !source.loop;
+    }
 
     /// <summary>Opens the native media picker at {x, y, width, height}.</summary>
     public void ShowMediaLibrary(float[] rect)

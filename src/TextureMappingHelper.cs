@@ -18,6 +18,7 @@ public class TextureMappingHelper
     public int pieceSize;
     /// <summary>Padding on each side of a piece: pieceSize × overlap, the height scale of the tabs.</summary>
     public int ExtraSize;
+    /// <summary>Size of the whole layout in pixels: every piece's cell side by side.</summary>
     public int Width, Height;
     private readonly int _xPieces, _yPieces, _partsX, _partsY;
 

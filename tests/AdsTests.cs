@@ -19,7 +19,7 @@ public class AdsTests
     /// <summary>Fresh engine with the starting content (one promoted application) and a UI root.</summary>
     static void Boot()
     {
-        Engine.Start(Path.Combine(Path.GetTempPath(), "h6-ads-" + Guid.NewGuid().ToString("N")));
+        Engine.Start(Path.Combine(Path.GetTempPath(), "puzzle-ads-" + Guid.NewGuid().ToString("N")));
         ContentLoader.Init();
         ContentStoreParser.Parse(Resources.Load<TextAsset>(URLManager.StartingSetsConfigPath).text, Content.Instance);
         new GameObject("UIRoot", typeof(ServiceLocator));

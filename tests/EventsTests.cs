@@ -20,7 +20,7 @@ using Xunit;
 /// </summary>
 public class EventsTests : IDisposable
 {
-    private readonly string data = Path.Combine(Path.GetTempPath(), "h10-events-" + Guid.NewGuid().ToString("N"));
+    private readonly string data = Path.Combine(Path.GetTempPath(), "puzzle-events-" + Guid.NewGuid().ToString("N"));
     private IDisposable server;
 
     public EventsTests()

@@ -13,7 +13,7 @@ using Xunit;
 /// </summary>
 public class PlayTests : IDisposable
 {
-    private readonly string data = Path.Combine(Path.GetTempPath(), "h7-play-" + Guid.NewGuid().ToString("N"));
+    private readonly string data = Path.Combine(Path.GetTempPath(), "puzzle-play-" + Guid.NewGuid().ToString("N"));
 
     public void Dispose()
     {

@@ -14,7 +14,7 @@ public class PromotedAppsTests : IDisposable
 {
     private const string App = "com.example.puzzleapp";
     private const string Tile = "ApplicationTexture(Clone)";
-    private readonly string data = Path.Combine(Path.GetTempPath(), "h11-apps-" + Guid.NewGuid().ToString("N"));
+    private readonly string data = Path.Combine(Path.GetTempPath(), "puzzle-apps-" + Guid.NewGuid().ToString("N"));
 
     public void Dispose()
     {

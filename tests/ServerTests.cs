@@ -16,7 +16,7 @@ using Xunit;
 /// </summary>
 public class ServerTests : IDisposable
 {
-    private readonly string data = Path.Combine(Path.GetTempPath(), "h8-server-" + Guid.NewGuid().ToString("N"));
+    private readonly string data = Path.Combine(Path.GetTempPath(), "puzzle-server-" + Guid.NewGuid().ToString("N"));
     private readonly int port;
     private IDisposable server;
 

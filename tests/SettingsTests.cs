@@ -13,7 +13,7 @@ using Xunit;
 /// <summary>[settings]: every control of the settings screen, opened from the menu.</summary>
 public class SettingsTests : IDisposable
 {
-    private readonly string data = Path.Combine(Path.GetTempPath(), "h9-set-" + Guid.NewGuid().ToString("N"));
+    private readonly string data = Path.Combine(Path.GetTempPath(), "puzzle-set-" + Guid.NewGuid().ToString("N"));
 
     public void Dispose()
     {

@@ -14,7 +14,7 @@ using Xunit;
 /// </summary>
 public class StartTests : IDisposable
 {
-    private readonly string data = Path.Combine(Path.GetTempPath(), "h4-start-" + Guid.NewGuid().ToString("N"));
+    private readonly string data = Path.Combine(Path.GetTempPath(), "puzzle-start-" + Guid.NewGuid().ToString("N"));
 
     public void Dispose()
     {

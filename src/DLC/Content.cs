@@ -35,6 +35,7 @@ namespace DLC
 
         public static bool IsEmpty { get { return Instance.PictureSets.Count == 0; } }
 
+        /// <summary>The REGULAR sets by alias, in a new dictionary.</summary>
         public static Dictionary<string, PictureSet> Regular
         {
             get { return Instance.PictureSets.Values.Where(s => s.PictureSetType == PictureSetType.REGULAR).ToDictionary(s => s.Alias); }

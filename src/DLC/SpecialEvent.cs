@@ -264,6 +264,7 @@ namespace DLC
             }
         }
 
+        /// <summary>Gives the leaderboard reward once; coins and magnets are not part of this code, so it is logged.</summary>
         public void GetRewardForCompetition(int countMoney, int countMagnet)
         {
             if (!competitionRewardIsReceived)

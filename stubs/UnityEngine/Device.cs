@@ -144,7 +144,10 @@ namespace UnityEngine
         T Ask<T>(string member, object[] args, bool field)
         {
             Engine.Record("AndroidJavaObject " + className + "." + member + (field ? "" : "(" + Args(args) + ")"));
-            return field && typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(true, className + "." + member) : default(T);
+            if (typeof(T) != typeof(AndroidJavaObject)) return default(T);
+            // Fields and the package manager are there; a launch intent only for the apps installed on the device (Engine.InstalledApps).
+            bool there = field || member == "getPackageManager" || member == "getLaunchIntentForPackage" && Engine.InstalledApps.Contains((string)args[0]);
+            return there ? (T)(object)new AndroidJavaObject(true, className + "." + member) : default(T);
         }
         public void Call(string methodName, params object[] args) => Ask<object>(methodName, args, false);
         public T Call<T>(string methodName, params object[] args) => Ask<T>(methodName, args, false);

@@ -14,6 +14,7 @@ namespace DLC.Marshalling
     /// </summary>
     public static class ContentStoreParser
     {
+        /// <summary>Adds the text's content to target (replacing entries with the same key) and returns target.</summary>
         public static Content Parse(string text, Content target)
         {
             JSONNode root = JSON.Parse(text);

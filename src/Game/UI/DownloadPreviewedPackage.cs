@@ -17,6 +17,7 @@ namespace Game.UI
 
         private readonly List<DownloadTask> tasks = new List<DownloadTask>();
 
+        /// <summary>The progress is showing.</summary>
         public bool isAnimated { get { return labelProgress.gameObject.activeSelf; } }
         public bool isDownloading { get { return tasks.Count > 0; } }
 
@@ -49,10 +50,10 @@ namespace Game.UI
 
         private void download(PictureSet set, string url, string path)
         {
-            tasks.Add(MonoDownloader.Instance.StartDownload(url, path, task => onFileDownloaded(set, task)));
+            tasks.Add(MonoDownloader.Instance.StartDownload(url, path, task => OnFileDownloaded(set, task)));
         }
 
-        private void onFileDownloaded(PictureSet set, DownloadTask task)
+        private void OnFileDownloaded(PictureSet set, DownloadTask task)
         {
             if (!task.IsSuccesfull)
             {

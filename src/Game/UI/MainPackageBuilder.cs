@@ -33,6 +33,7 @@ namespace Game.UI
             StartCoroutine(build(set));
         }
 
+        /// <summary>Shows the set's pictures at once in place of the present ones, the first centred.</summary>
         public void ReplacePictureSet(PictureSet set)
         {
             Clear();

@@ -271,7 +271,7 @@ namespace Game.UI
             SaveProfile();
             settingsView.InputFieldsTable.Reposition();
 
-            // Nothing is stored or sent unless both name and email are non-empty.
+            // Nothing is sent unless both name and email are non-empty (SaveProfile keeps each non-empty one).
             if (string.IsNullOrEmpty(emailText) || string.IsNullOrEmpty(nameText))
                 return;
 

@@ -50,8 +50,8 @@ namespace Game.UI
             {
                 SpecialEventTableRecordsManager records = SpecialEventTableRecordsManager.Instance;
                 records.Init(specialEvent.ServerIdEvent);
-                records.OnTableReady = showTable;
-                showTable(records.GetTableRecord());
+                records.OnTableReady = OnTableReady;
+                OnTableReady(records.GetTableRecord());
             }
         }
 
@@ -78,7 +78,7 @@ namespace Game.UI
         }
 
         /// <summary>The rows under a header per reward group ("place. name score").</summary>
-        private void showTable(List<SpecialEventRowTable> rows)
+        private void OnTableReady(List<SpecialEventRowTable> rows)
         {
             view.tableRecords.transform.Cast<Transform>().ToList().ForEach(NGUITools.Destroy);
             SpecialEventTableRecordsManager records = SpecialEventTableRecordsManager.Instance;

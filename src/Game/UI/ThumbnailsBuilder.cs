@@ -31,6 +31,7 @@ namespace Game.UI
             StartCoroutine(build(set));
         }
 
+        /// <summary>Shows the set's thumbnails at once in place of the present ones, scrolled back to the start.</summary>
         public void UpdatePictureInScroll(PictureSet set)
         {
             Clear();
