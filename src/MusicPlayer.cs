@@ -19,11 +19,11 @@ public class MusicPlayer : MonoBehaviour
 
     public static float SoundVolume
     {
-        get { return PlayerPrefs.GetFloat(SettingsManager.volumeSound, 1f); }
+        get { return keptVolume(SettingsManager.volumeSound); }
         set { SettingsManager.SetFloat(SettingsManager.volumeSound, value); }
     }
 
-    public static float MusicVolume { get { return PlayerPrefs.GetFloat(SettingsManager.volumeMusic, 1f); } }
+    public static float MusicVolume { get { return keptVolume(SettingsManager.volumeMusic); } }
     public static bool isSoundEnabled { set { SettingsManager.SetBoolean(SettingsManager.isSoundMuted, !value); } }
 
     public static bool isMusicEnabled
@@ -107,6 +107,12 @@ public class MusicPlayer : MonoBehaviour
     {
         using (var library = new AndroidJavaClass(MediaLibrary)) UserPlaylistPlaying = user && library.CallStatic<bool>("playUserPlaylist");
         if (!UserPlaylistPlaying) Play();
+    }
+
+    /// <summary>A kept volume; full volume until one is set.</summary>
+    private static float keptVolume(string key)
+    {
+        return SettingsManager.HasKey(key) ? SettingsManager.GetFloat(key) : 1f;
     }
 
     /// <summary>Moves the kept track index on by step (around the playlist) and puts that clip on, still playing if it was.</summary>

@@ -113,7 +113,8 @@ public class ServerTests : IDisposable
         Assert.Equal(PictureSetStatus.AVAILABLE, set.Status);
         Assert.True(set.FilesFound);
         Assert.Equal("Cities", GameState.PictureSetAlias);
-        Assert.NotNull(GameObject.Find("Picture_c2"));
+        // The menu builds its pictures a frame after it is pushed.
+        Assert.True(Engine.RunUntil(() => GameObject.Find("Picture_c2") != null));
 
         Host.Boot(data);
         Assert.Equal(PictureSetStatus.AVAILABLE, Content.GetPictureSet("Cities").Status);

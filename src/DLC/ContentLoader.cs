@@ -108,7 +108,7 @@ namespace DLC
             var files = contents.GetAllPathContent();
             foreach (Picture p in contents.UsedPictureSet.Pictures)
             {
-                files[URLManager.GetExternalPackageFilePath(p.Alias, p.Name + "_portrait")] = URLManager.GetPackageFilePath(p.Alias, p.Name + "_portrait");
+                files[p.ExternalPortraitTexturePath] = p.PortraitTexturePath;
             }
             int left = files.Count;
             bool success = true;

@@ -21,5 +21,8 @@ namespace DLC
         public string CoverPath { get { return URLManager.GetPackageFilePath(Alias, "Covers/" + Name); } }
         public string ExternalTexturePath { get { return URLManager.GetExternalPackageFilePath(Alias, Name); } }
         public string ExternalCoverPath { get { return URLManager.GetExternalPackageFilePath(Alias, "Covers/" + Name); } }
+        /// <summary>The image's portrait copy, in storage and on the server.</summary>
+        public string PortraitTexturePath { get { return URLManager.GetPackageFilePath(Alias, Name + "_portrait"); } }
+        public string ExternalPortraitTexturePath { get { return URLManager.GetExternalPackageFilePath(Alias, Name + "_portrait"); } }
     }
 }

@@ -29,8 +29,7 @@ namespace DLC
         {
             get
             {
-                return Pictures.All(p => File.Exists(URLManager.GetPrepackagedPicturePath(p, IsLandscape: true, IsPrepackagedPath: true))
-                                      && File.Exists(URLManager.GetPrepackagedPicturePath(p, IsLandscape: false, IsPrepackagedPath: true)));
+                return Pictures.All(p => File.Exists(p.TexturePath) && File.Exists(p.PortraitTexturePath));
             }
         }
 

@@ -3,17 +3,25 @@ using UnityEngine;
 
 namespace Notification
 {
-    /// <summary>Local notifications, handed to the device (the device stand-in only logs them).</summary>
+    /// <summary>Local notifications, handed to the device's notification plugin (the device stand-in logs each call).</summary>
     public static class NotificationHelper
     {
+        private const string NotificationPlugin = "com.example.jigsawpuzzle.LocalNotification";
+
         public static void ShowNotification(DateTime fireDate, int id, string message, bool sound, string channel)
         {
-            Debug.Log("Notification scheduled " + id + " at " + fireDate.ToString("u") + " on " + channel + ": " + message);
+            using (var plugin = new AndroidJavaClass(NotificationPlugin))
+            {
+                plugin.CallStatic("show", fireDate.ToString("u"), id, message, sound, channel);
+            }
         }
 
         public static void CancelNotification(DateTime fireDate, int id, string message, bool sound, string channel)
         {
-            Debug.Log("Notification cancelled " + id + " on " + channel);
+            using (var plugin = new AndroidJavaClass(NotificationPlugin))
+            {
+                plugin.CallStatic("cancel", id, channel);
+            }
         }
     }
 }

@@ -43,8 +43,7 @@ namespace Game.UI
             foreach (Picture picture in set.Pictures)
             {
                 download(set, picture.ExternalTexturePath, picture.TexturePath);
-                download(set, URLManager.GetExternalPackageFilePath(alias, picture.Name + "_portrait"),
-                    URLManager.GetPrepackagedPicturePath(picture, IsLandscape: false, IsPrepackagedPath: true));
+                download(set, picture.ExternalPortraitTexturePath, picture.PortraitTexturePath);
             }
         }
 

@@ -21,8 +21,7 @@ namespace Assets.Scripts.Resources
             {
                 files[picture.CoverPath] = picture.ExternalCoverPath;
                 files[picture.TexturePath] = picture.ExternalTexturePath;
-                files[URLManager.GetPrepackagedPicturePath(picture, IsLandscape: false, IsPrepackagedPath: true)] =
-                    URLManager.GetExternalPackageFilePath(set.Alias, picture.Name + "_portrait");
+                files[picture.PortraitTexturePath] = picture.ExternalPortraitTexturePath;
             }
             foreach (var file in files.Where(f => !File.Exists(f.Key)))
             {
