@@ -18,6 +18,9 @@ public static partial class Host
     /// <summary>Kept across scenes (its OnDestroy ends the first session), made with the first menu.</summary>
     private static GameObject statistics;
 
+    /// <summary>Kept across scenes (its features are set up once a session; InternetStatus reads it), made with the first menu.</summary>
+    private static GameObject features;
+
     public static int Main(string[] args)
     {
         string appData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -136,7 +139,11 @@ public static partial class Host
             UnityEngine.Object.DontDestroyOnLoad(statistics);
         }
         Add<LoadingTipsManager>("LoadingTipsManager", tips => tips.tipsFile = Resources.Load<TextAsset>("Configs/tips"));
-        Add<FeatureManager>("FeatureManager", features => SetField(features, "CurrentVersion", FeatureManager.AVAILABLE_VERSIONS.COOL_JIGSAW_PUZZLES_ANDROID));
+        if (features == null)
+        {
+            features = Add<FeatureManager>("FeatureManager", manager => SetField(manager, "CurrentVersion", FeatureManager.AVAILABLE_VERSIONS.COOL_JIGSAW_PUZZLES_ANDROID)).gameObject;
+            UnityEngine.Object.DontDestroyOnLoad(features);
+        }
         new GameObject("BackgroundMusicSource", typeof(AudioSource), typeof(BackgroundMusicSource));
         new GameObject("MusicPlayer", typeof(AudioSource), typeof(MusicPlayer));
         new GameObject("ApplicationsRewarder", typeof(ApplicationsRewarder));

@@ -129,8 +129,12 @@ public class PlayTests : IDisposable
     {
         Play("lake", "tap Package_Landscapes");
 
+        Engine.ClearLog();
         Host.Execute("send SharingListener LoadMenuScene true");
         Assert.True(Engine.RunUntil(() => NavigationController.TopController is PlayPackageViewController && !UIManager.IsLoadingViewShown));
+        // No server runs here: the content date's refused connection is the one exception expected.
+        Assert.DoesNotContain(Engine.Log, line => line.StartsWith("Exception: ") && !line.StartsWith("Exception: System.Net.WebException"));
+        Assert.NotNull(FeatureManager.sharedInstance);
 
         Assert.Equal("menu", Assets.Scripts.Shared.SceneManager.ActiveSceneName);
         Assert.True(Assets.Scripts.Shared.SceneManager.IsReturnFromGameScene);
@@ -138,5 +142,18 @@ public class PlayTests : IDisposable
         PlayPackageItem[] items = UnityEngine.Object.FindObjectsOfType<PlayPackageItem>();
         Assert.Equal(new[] { "forest", "lake", "mountains" }, items.Select(item => item.Picture.Name).OrderBy(name => name));
         Assert.Equal("lake", items.Single(item => item.btnPlay.activeSelf).Picture.Name);
+    }
+
+    [Fact]
+    public void APausedAppRunsNoFramesSoItsInGameTimeDoesNotGrow()
+    {
+        Host.Boot(data);
+        Host.Execute("pause");
+        int counted = SettingsManager.GetInt(SettingsManager.InGameTime);
+        Engine.Run(2.2f);
+        Assert.Equal(counted, SettingsManager.GetInt(SettingsManager.InGameTime));
+        Host.Execute("resume");
+        Engine.Run(1.2f);
+        Assert.True(SettingsManager.GetInt(SettingsManager.InGameTime) > counted);
     }
 }

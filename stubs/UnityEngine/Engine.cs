@@ -27,6 +27,7 @@ namespace UnityEngine
         internal static int building; // > 0 while prefab trees are built: new objects are kept out of the scene
         static int phase; // 0 outside a frame, 1 in it, 2 in its end-of-frame part
         static bool quitRequested;
+        static bool paused; // the app is in the background: no frames run
         static double lastFrame;
 
         public static bool HasQuit { get; private set; }
@@ -58,7 +59,7 @@ namespace UnityEngine
             OpenedUrls.Clear();
             Resources.cache.Clear();
             Input.Reset();
-            HasQuit = quitRequested = false;
+            HasQuit = quitRequested = paused = false;
             phase = 0;
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             DeviceLanguage = "en";
@@ -89,7 +90,12 @@ namespace UnityEngine
             Screen.dpi = dpi;
         }
         public static void PressBack() => Input.Press(KeyCode.Escape);
-        public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
+        /// <summary>The app goes to the background (no frames run until it comes back) or comes back.</summary>
+        public static void Pause(bool pause)
+        {
+            paused = pause;
+            Broadcast("OnApplicationPause", pause);
+        }
         public static bool SendNativeMessage(string objectName, string method, string arg)
         {
             GameObject go = GameObject.Find(objectName);
@@ -131,7 +137,7 @@ namespace UnityEngine
         /// <summary>One frame: posted actions, scene loads, Start, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
         public static void Frame()
         {
-            if (HasQuit)
+            if (HasQuit || paused)
                 return;
             double now = clock.Elapsed.TotalSeconds;
             Time.Advance((float)(now - lastFrame), (float)now);
