@@ -85,6 +85,12 @@ public class ImagesSaver : MonoBehaviour
             Content.AddSection(section);
         }
         Content.Instance.ApplicationSections = precompiledContent.ApplicationSections;
+        foreach (var network in precompiledContent.Networks)
+        {
+            Content.Instance.Networks[network.Key] = network.Value;
+        }
+        SettingsManager.SetInt(SettingsManager.packagesVersion, packagesVersion);
+        SettingsManager.SetBoolean(SettingsManager.isPackagesPreprocessed, true);
         yield return StartCoroutine(startGame());
     }
 

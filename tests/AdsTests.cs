@@ -94,7 +94,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void WeightedListAndRequestLimit()
+    public void WeightedListPicksByWeight()
     {
         Boot();
         UnityEngine.Random.InitState(7);
@@ -104,9 +104,18 @@ public class AdsTests
         Assert.DoesNotContain(list[0], picks);
         Assert.InRange(picks.Count(pick => pick == list[2]) / (double)picks.Count(pick => pick == list[1]), 2.5, 3.5);
         Assert.Null(new WeightedRandomList<Weighted> { new Weighted(0) }.GetRandom());
+    }
 
-        Assert.Equal(4, new BannerInfo("admob").RequestLimit); // weight 45 in the starting content
+    [Fact]
+    public void BannerInfoTakesItsRequestLimitFromTheWeightsTheBootCopied()
+    {
+        string data = Path.Combine(Path.GetTempPath(), "puzzle-ads-" + Guid.NewGuid().ToString("N"));
+        Host.Boot(data);
+        Assert.Equal(4, new BannerInfo("admob").RequestLimit); // weights 45 and 20 in the starting content
+        Assert.Equal(2, new BannerInfo("cross_promo").RequestLimit);
         Assert.Equal(5, new BannerInfo("unknown").RequestLimit);
+        Assert.Contains("\"cross_promo\"", File.ReadAllText(ContentLoader.GetStoragePath()));
+        Directory.Delete(data, true);
     }
 
     class Weighted : IHaveWeight

@@ -94,4 +94,14 @@ public class PromotedAppsTests : IDisposable
         Assert.Contains("TexturesStorage", screen);
         Assert.DoesNotContain(Tile, screen);
     }
+
+    [Fact]
+    public void ARewardSurvivesARestart()
+    {
+        Host.Boot(data);
+        Content.Instance.ApplicationSections[App].Rewarded = true;
+        ContentLoader.Save();
+        Host.Boot(data);
+        Assert.True(Content.Instance.ApplicationSections[App].Rewarded);
+    }
 }
