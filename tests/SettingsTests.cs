@@ -193,8 +193,10 @@ public class SettingsTests : IDisposable
                 Host.Execute("tap btnSyncPackages");
                 Assert.True(Engine.RunUntil(() => NavigationController.TopController is PopUpOKViewViewController));
                 Assert.Contains("labelTitle \"Congratulations!\"", Host.Execute("screen"));
-                Host.Boot(data);
+                Host.Execute("tap btnOk");
+                Host.Execute("tap btnBack");
                 Assert.Contains("Package_Cities", Host.Execute("screen"));
+                Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<PackageItem>().Length);
             }
         }
         finally

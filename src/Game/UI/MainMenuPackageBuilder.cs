@@ -31,10 +31,21 @@ namespace Game.UI
             StartCoroutine(build());
         }
 
-        /// <summary>On each show: the click action and the items' states.</summary>
+        /// <summary>On each show: the click action, an item for each regular set fetched since the strip was built, and the items' states.</summary>
         public void UpdateBuilder(Action<PictureSet> onPackageClick)
         {
             this.onPackageClick = onPackageClick;
+            // Before build() has run (the first show) the strip is empty and build() makes every item.
+            if (items.Count > 0)
+            {
+                foreach (PictureSet set in Content.Regular.Values)
+                {
+                    if (!items.Exists(item => item.PictureSet.Alias == set.Alias))
+                    {
+                        AddItem(set);
+                    }
+                }
+            }
             SetStateCurrentPackage();
         }
 
@@ -71,23 +82,28 @@ namespace Game.UI
             yield return null;
             foreach (PictureSet set in Content.Regular.Values)
             {
-                PackageItem item = NGUITools.AddChild(scrollView.gameObject, itemPrefab).GetComponent<PackageItem>();
-                item.name = "Package_" + set.Alias;
-                item.transform.localPosition = new Vector3(items.Count * ItemWidth, 0f, 0f);
-                item.PictureSet = set;
-                item.cover.mainTexture = MainPackageBuilder.LoadCover(set.Pictures[0]);
-                // An opened set not yet downloaded opens its preview (which downloads it) instead of the click action.
-                UIEventListener.Get(item.gameObject).onClick = go =>
-                {
-                    if (set.PackageOpened && set.Status == PictureSetStatus.NOT_DOWNLOADED)
-                        Assets.Scripts.Shared.Engine.UI.NavigationController.PushViewController(new PreviewPackageViewController(set));
-                    else
-                        onPackageClick(set);
-                };
-                items.Add(item);
+                AddItem(set);
             }
             SetStateCurrentPackage();
             OnPackagesBuilded?.Invoke();
+        }
+
+        private void AddItem(PictureSet set)
+        {
+            PackageItem item = NGUITools.AddChild(scrollView.gameObject, itemPrefab).GetComponent<PackageItem>();
+            item.name = "Package_" + set.Alias;
+            item.transform.localPosition = new Vector3(items.Count * ItemWidth, 0f, 0f);
+            item.PictureSet = set;
+            item.cover.mainTexture = MainPackageBuilder.LoadCover(set.Pictures[0]);
+            // An opened set not yet downloaded opens its preview (which downloads it) instead of the click action.
+            UIEventListener.Get(item.gameObject).onClick = go =>
+            {
+                if (set.PackageOpened && set.Status == PictureSetStatus.NOT_DOWNLOADED)
+                    Assets.Scripts.Shared.Engine.UI.NavigationController.PushViewController(new PreviewPackageViewController(set));
+                else
+                    onPackageClick(set);
+            };
+            items.Add(item);
         }
     }
 }
