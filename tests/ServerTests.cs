@@ -151,4 +151,39 @@ public class ServerTests : IDisposable
         Host.Execute("tap btnImageOfTheDay");
         Assert.IsType<PopUpOKViewViewController>(NavigationController.TopController);
     }
+
+    [Fact]
+    public void AGameOnTheImageOfTheDayIsRecordedUnderItsSetAndTheMenuReturnsToItsView()
+    {
+        Host.Boot(data);
+        Host.Execute("tap btnClose");
+        Host.Execute("tap btnImageOfTheDay");
+        Assert.True(Engine.RunUntil(() => GameObject.Find("Picture_iotd0") != null));
+        Host.Execute("tap Picture_iotd0");
+        Host.Execute("tap btnPlay");
+        Assert.Contains("Statistics GameTime StartNewTimer GameTime_ImageOfTheDay_0_150_False", Engine.Log);
+
+        Host.Execute("send SharingListener LoadMenuScene true");
+        Assert.True(Engine.RunUntil(() => NavigationController.TopController is ImageOfTheDayViewController && !UIManager.IsLoadingViewShown));
+        Host.Execute("back");
+        Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
+        Assert.Equal("PokemonArts", GameState.PictureSetAlias);
+        Assert.Contains("state [sprite package_current]", Host.Execute("screen"));
+    }
+
+    [Fact]
+    public void AFailedImageOfTheDayDownloadShowsNoPicture()
+    {
+        Host.Boot(data);
+        Host.Execute("tap btnClose");
+        server.Dispose();
+        server = null;
+        Host.Execute("tap btnImageOfTheDay");
+        Assert.True(Engine.RunUntil(() => Engine.Log.Count(line => line.Contains("iotd0") && line.Contains(" failed: ")) == 3));
+        Host.Execute("wait 0.5");
+        Assert.IsType<ImageOfTheDayViewController>(NavigationController.TopController);
+        Assert.Null(GameObject.Find("Picture_iotd0"));
+        Host.Execute("tap btnBack");
+        Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
+    }
 }

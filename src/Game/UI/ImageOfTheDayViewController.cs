@@ -35,6 +35,16 @@ namespace Game.UI
             UIManager.ShowLoadingWhileMonoDownloading(20f);
         }
 
+        /// <summary>A game started here is recorded under the image-of-the-day set (GameManager.TriggerMenu comes back to this view).</summary>
+        public override void ShowView()
+        {
+            base.ShowView();
+            if (set != null)
+            {
+                GameState.PictureSetAlias = set.Alias;
+            }
+        }
+
         public override void PrepareViewBeforeShow()
         {
             UIEventListener.Get(view.btnBack).onClick = go => HandleBackAction();

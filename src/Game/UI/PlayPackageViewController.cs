@@ -224,8 +224,8 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
     public override void ShowView()
     {
         base.ShowView();
-        _playView.packagesBuilder.UpdateBuilder(OnPackageClick);
         GameState.PictureSetAlias = buildedPictureSet.Alias;
+        _playView.packagesBuilder.UpdateBuilder(OnPackageClick);
         ActivateEvent();       
     }
     

@@ -12,10 +12,11 @@ namespace Assets.Scripts.Resources
     {
         private static readonly List<DownloadTask> tasks = new List<DownloadTask>();
 
-        /// <summary>Downloads the set's missing files, then calls onLoaded (at once when none is missing).</summary>
+        /// <summary>Downloads the set's missing files, then calls onLoaded (at once when none is missing) if every one came.</summary>
         public static void Load(PictureSet set, Action onLoaded)
         {
             Dispose();
+            bool success = true;
             var files = new Dictionary<string, string>();
             foreach (Picture picture in set.Pictures)
             {
@@ -28,7 +29,8 @@ namespace Assets.Scripts.Resources
                 tasks.Add(MonoDownloader.Instance.StartDownload(file.Value, file.Key, task =>
                 {
                     tasks.Remove(task);
-                    if (tasks.Count == 0) onLoaded();
+                    success &= task.IsSuccesfull;
+                    if (tasks.Count == 0 && success) onLoaded();
                 }));
             }
             if (tasks.Count == 0) onLoaded();
