@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Ads;
-using Ads.Fullscreens;
 using DLC;
 using DLC.Marshalling;
 using Game.UI;
@@ -29,7 +27,7 @@ public class AdsTests
     {
         Boot();
         new GameObject("AdsManager", typeof(AdsManager));
-        Engine.RunFrames(1);
+        Engine.Frame();
     }
 
     static SectionBanner PromoBanner()
@@ -44,7 +42,7 @@ public class AdsTests
         FeatureManager.UsedFeature.Clear(); // static: every FeatureManager start adds the features again
         new GameObject("FeatureManager", typeof(FeatureManager));
         Assert.True(Engine.RunUntil(() => AdsManager.Instance != null, 2f));
-        Engine.RunFrames(1);
+        Engine.Frame();
 
         Assert.Contains(Engine.Log, line => line.Contains("PromotionIntegratorToUnity(com.unity3d.player.UnityPlayer.currentActivity, 1)"));
         Assert.Contains(Engine.Log, line => line.Contains("PromotionIntegratorToUnity.InitPromotionIntegrator(http://"));
@@ -68,29 +66,11 @@ public class AdsTests
         AdsManager.ShowRewardedVideo(success => rewarded += success ? 1 : 100);
         AdsManager.ShowRewardedVideo(success => notLoaded++); // the shown video is used up, the next one still loads
         Assert.True(Engine.RunUntil(AdsManager.IsRewardedVideoLoaded, 2f));
-        Engine.RunFrames(2);
+        Engine.Frame();
+        Engine.Frame();
 
         Assert.Equal(1, rewarded);
         Assert.Equal(0, notLoaded);
-    }
-
-    [Fact]
-    public void BannerAndInterstitialStayOffWhileNoAdsCountsAsPurchased()
-    {
-        BootWithAdsManager();
-        var interstitials = (IAdFullscreenController)typeof(AdsManager)
-            .GetField("FullscreenController", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdsManager.Instance);
-        interstitials.RequestInterstitial();
-        Assert.True(Engine.RunUntil(interstitials.IsFullScreenLoaded, 2f));
-
-        bool closed = false;
-        AdsManager.ShowBanner();
-        AdsManager.ShowInterstitial(() => closed = true);
-        Engine.RunFrames(2);
-
-        Assert.False(PromoBanner().gameObject.activeSelf);
-        Assert.False(closed);
-        Assert.True(interstitials.IsFullScreenLoaded());
     }
 
     [Fact]

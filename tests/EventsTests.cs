@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Xml.Serialization;
 using Assets.Scripts.Shared.Engine.UI;
 using Assets.Scripts.Shared.Socialization;
@@ -25,10 +24,7 @@ public class EventsTests : IDisposable
 
     public EventsTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = ServerTests.FreePort();
         ServerConst.SERVER_URL = "http://127.0.0.1:" + port;
         server = GameServerProgram.Start(Path.Combine(AppContext.BaseDirectory, "data"), port);
         Host.Boot(data);

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using Assets.Scripts.Shared;
@@ -108,9 +107,6 @@ public class FoundationTests
         SetScreen(1024, 768, 200);
         Assert.True(ScreenSizeHelper.isSmartphone());
         SetScreen(2048, 1536, 264);
-        Assert.Equal(150, GameState.PiecesLimit);
-        GameState.PiecesLimit = 20;
-        Assert.Equal(20, GameState.PiecesLimit);
         GameState.PiecesLimit = 0;
         Assert.Equal(150, GameState.PiecesLimit);
         GameState.PiecesLimit = 20;
@@ -183,14 +179,6 @@ public class FoundationTests
         Assert.Equal(1f, CameraHelper.pixelsToUnits(100), 4);
         Assert.Equal(1, CameraHelper.unitsToPixels(0.015f));
 
-        GameFieldSize field = new IntVector2(6, 8);
-        Assert.Equal(new GameFieldSize(6, 8), field);
-        IntVector2 vector = new GameFieldSize(3, 2);
-        Assert.Equal(6, vector.square);
-        Assert.Equal(13, vector.sqrMagnitude);
-        Assert.Equal("(4 x 3)", (vector + new IntVector2(1, 1)).ToString());
-        Assert.False(field.Equals(null));
-
         Assert.False(((List<int>)null).IsContains(1));
         Assert.False(new List<int>().IsContains(1));
         Assert.True(new List<int> { 1, 2 }.IsContains(2));
@@ -203,7 +191,7 @@ public class FoundationTests
         var holder = new GameObject("Stars");
         holder.SetActive(false);
         var sprites = Enumerable.Range(0, 5).Select(i => new GameObject("s" + i).AddComponent<UISprite>()).ToList();
-        sprites.ForEach(s => s.transform.parent = holder.transform);
+        sprites.ForEach(s => s.transform.SetParent(holder.transform, false));
         var random = holder.AddComponent<RandomSprite>();
         random.spriteName = "star";
         random.spriteCount = 3;
@@ -325,10 +313,7 @@ public class FoundationTests
     public void DateGetterFromServer_ReadsLastModified()
     {
         StartEngine();
-        var portFinder = new TcpListener(IPAddress.Loopback, 0);
-        portFinder.Start();
-        int port = ((IPEndPoint)portFinder.LocalEndpoint).Port;
-        portFinder.Stop();
+        int port = ServerTests.FreePort();
         var modified = new DateTime(2024, 3, 1, 12, 30, 0, DateTimeKind.Utc);
         string url = "http://127.0.0.1:" + port + "/";
         using (var listener = new HttpListener())

@@ -45,7 +45,7 @@ public class PlayTests : IDisposable
         Host.Execute("tap Picture_art2");
         Assert.IsType<SelectorDifficultyViewControlller>(NavigationController.TopController);
         Assert.Equal("art2", Selector().picture.mainTexture.name);
-        Assert.True(Selector().togglesHolder.transform.Find("Mode4").GetComponent<UIToggle>().value);
+        Assert.True(GameObject.Find("Mode4").GetComponent<UIToggle>().value);
 
         string screen = Host.Execute("tap Mode2") + Host.Execute("tap rotationToggle") + Host.Execute("screen");
         Assert.Contains("Mode2 [on] \"66\"", screen);
@@ -66,7 +66,7 @@ public class PlayTests : IDisposable
         Directory.CreateDirectory(URLManager.SavedGamesPath);
         File.WriteAllText(board, "<board/>");
         Host.Execute("tap Picture_art2");
-        Assert.True(Selector().togglesHolder.transform.Find("Mode2").GetComponent<UIToggle>().value);
+        Assert.True(GameObject.Find("Mode2").GetComponent<UIToggle>().value);
         Engine.ClearLog();
         Host.Execute("tap btnPlay");
 
@@ -139,7 +139,7 @@ public class PlayTests : IDisposable
         Assert.Equal("menu", Assets.Scripts.Shared.SceneManager.ActiveSceneName);
         Assert.True(Assets.Scripts.Shared.SceneManager.IsReturnFromGameScene);
         Assert.Equal("Landscapes", GameState.PictureSetAlias);
-        PlayPackageItem[] items = UnityEngine.Object.FindObjectsOfType<PlayPackageItem>();
+        var items = UnityEngine.Object.FindObjectsOfType(typeof(PlayPackageItem)).Cast<PlayPackageItem>().ToArray();
         Assert.Equal(new[] { "forest", "lake", "mountains" }, items.Select(item => item.Picture.Name).OrderBy(name => name));
         Assert.Equal("lake", items.Single(item => item.btnPlay.activeSelf).Picture.Name);
     }

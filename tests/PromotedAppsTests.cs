@@ -56,7 +56,6 @@ public class PromotedAppsTests : IDisposable
         Host.Execute("tap " + Tile);
         Assert.Equal(App, SettingsManager.GetString(SettingsManager.SavedAppKey));
         Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
-        Assert.Equal(new[] { "market://details?id=" + App }, Engine.OpenedUrls);
         Assert.Contains("OpenURL market://details?id=" + App, Engine.Log);
     }
 

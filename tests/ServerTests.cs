@@ -22,12 +22,19 @@ public class ServerTests : IDisposable
 
     public ServerTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        port = FreePort();
         ServerConst.SERVER_URL = "http://127.0.0.1:" + port;
         StartServer(0);
+    }
+
+    /// <summary>A loopback port that nothing listens on.</summary>
+    public static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
     }
 
     public void Dispose()
@@ -51,7 +58,7 @@ public class ServerTests : IDisposable
         Host.Execute("tap Package_Cities");
         Assert.IsType<PreviewPackageViewController>(NavigationController.TopController);
         Assert.True(Engine.RunUntil(() => !UIManager.IsLoadingViewShown));
-        return UnityEngine.Object.FindObjectsOfType<PreviewPackageItem>();
+        return UnityEngine.Object.FindObjectsOfType(typeof(PreviewPackageItem)).Cast<PreviewPackageItem>().ToArray();
     }
 
     private static bool Downloaded(string file)
@@ -99,7 +106,7 @@ public class ServerTests : IDisposable
 
         Engine.ClearLog();
         Host.Execute("tap Package_Cities");
-        Assert.All(UnityEngine.Object.FindObjectsOfType<PreviewPackageItem>(), item => Assert.True(item.TextureLoaded()));
+        Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(PreviewPackageItem)).Cast<PreviewPackageItem>(), item => Assert.True(item.TextureLoaded()));
         Assert.DoesNotContain(Engine.Log, line => line.Contains("MonoDownloader: "));
     }
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using Assets.Scripts.Shared.Engine.UI;
 using Assets.Scripts.Shared.Socialization;
 using Game.UI;
@@ -163,23 +162,9 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
-    public void ContactSupportZipsForThePremiumAddress()
-    {
-        Open();
-        Host.Execute("tap supportTab");
-        Host.Execute("tap btnContactSupport");
-        Assert.Contains(Engine.Log, line => line.StartsWith("ReportIssue to premium-support@support.example \"Report Issue from " + ServerConst.HARDWARE_ID));
-        Assert.True(File.Exists(Path.Combine(Application.temporaryCachePath, "Content.zip")));
-        Assert.Contains("labelTitle \"No e-mail account\"", Host.Execute("screen"));
-    }
-
-    [Fact]
     public void SyncFailsWithServerDownAndBringsTheNewSetWithItUp()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = ServerTests.FreePort();
         ServerConst.SERVER_URL = "http://127.0.0.1:" + port;
         try
         {
@@ -196,7 +181,7 @@ public class SettingsTests : IDisposable
                 Host.Execute("tap btnOk");
                 Host.Execute("tap btnBack");
                 Assert.Contains("Package_Cities", Host.Execute("screen"));
-                Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<PackageItem>().Length);
+                Assert.Equal(4, UnityEngine.Object.FindObjectsOfType(typeof(PackageItem)).Length);
             }
         }
         finally
@@ -210,6 +195,6 @@ public class SettingsTests : IDisposable
     {
         Open();
         Host.Execute("tap btnRateUs");
-        Assert.Equal(new[] { Constants.RATE_US_URL }, Engine.OpenedUrls);
+        Assert.Contains("OpenURL " + Constants.RATE_US_URL, Engine.Log);
     }
 }

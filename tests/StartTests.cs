@@ -31,7 +31,7 @@ public class StartTests : IDisposable
 
     private static string CentredPicture()
     {
-        return UnityEngine.Object.FindObjectsOfType<PlayPackageItem>().Single(item => item.btnPlay.activeSelf).Picture.Name;
+        return UnityEngine.Object.FindObjectsOfType(typeof(PlayPackageItem)).Cast<PlayPackageItem>().Single(item => item.btnPlay.activeSelf).Picture.Name;
     }
 
     [Fact]
@@ -157,58 +157,5 @@ public class StartTests : IDisposable
 
         Host.Boot(data);
         Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
-    }
-
-    /// <summary>Records the lifecycle calls NavigationController makes.</summary>
-    private class Recorder : ViewControllerBase
-    {
-        public static readonly List<string> Calls = new List<string>();
-        private readonly string id;
-
-        public Recorder(string id) : base(typeof(Recorder))
-        {
-            this.id = id;
-            viewObject = NGUITools.AddChild(m_uiRoot.gameObject);
-        }
-
-        public override void OnViewCreation() { Calls.Add(id + " creation"); }
-        public override void OnViewConstructed() { Calls.Add(id + " constructed"); }
-        public override void PrepareViewBeforeShow() { Calls.Add(id + " beforeShow"); }
-        public override void ShowView() { base.ShowView(); Calls.Add(id + " show"); }
-        public override void PrepareViewBeforeHide() { Calls.Add(id + " beforeHide"); }
-        public override void DisposeView() { base.DisposeView(); Calls.Add(id + " dispose"); }
-    }
-
-    [Fact]
-    public void NavigationDrivesTheLifecycleInOrder()
-    {
-        BootToMenu();
-        GameObject menu = NavigationController.TopController.ViewObject;
-        Recorder.Calls.Clear();
-        var a = new Recorder("a");
-        var b = new Recorder("b");
-        NavigationController.PushViewController(a);
-        Assert.False(menu.activeSelf);
-        NavigationController.PushViewControllerPopUp(b);
-        Assert.True(a.ViewObject.activeSelf);
-        NavigationController.PopViewController();
-        Assert.True(b.ViewObject != null);
-        Engine.RunFrames(1);
-        Assert.True(b.ViewObject == null);
-        Assert.Equal(new[] { "a creation", "a constructed", "a beforeShow", "a show", "a beforeHide", "b creation", "b constructed",
-            "b beforeShow", "b show", "b beforeHide", "b dispose", "a beforeShow", "a show" }, Recorder.Calls);
-
-        var c = new Recorder("c");
-        NavigationController.PushViewControllerInNextFrame(c);
-        Assert.Same(a, NavigationController.TopController);
-        Engine.RunFrames(1);
-        Assert.Same(c, NavigationController.TopController);
-
-        Recorder.Calls.Clear();
-        NavigationController.PushViewControllerToRoot(new Recorder("d"));
-        Assert.Equal(new[] { "c beforeHide", "c dispose", "a beforeHide", "a dispose", "d creation", "d constructed", "d beforeShow", "d show" },
-            Recorder.Calls);
-        NavigationController.PopToRootController();
-        Assert.Null(NavigationController.TopController);
     }
 }

@@ -3,14 +3,6 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    /// <summary>A new empty child of parent (local position zero, scale one).</summary>
-    public static GameObject AddChild(GameObject parent)
-    {
-        var go = new GameObject("GameObject");
-        Attach(parent, go);
-        return go;
-    }
-
     /// <summary>A fresh copy of prefab (named "&lt;prefab&gt;(Clone)"), built under parent before its Awake (local position zero, scale one).</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {

@@ -39,9 +39,6 @@ public class UIWidget : UIRect
         width = w;
         height = h;
     }
-
-    /// <summary>Sizes the widget to its texture where it has one.</summary>
-    public virtual void MakePixelPerfect() { }
 }
 
 public class UILabel : UIWidget
@@ -57,7 +54,8 @@ public abstract class UIBasicSprite : UIWidget
 
     public Flip flip = Flip.Nothing;
 
-    public override void MakePixelPerfect()
+    /// <summary>Sizes the widget to its texture where it has one.</summary>
+    public void MakePixelPerfect()
     {
         Texture tex = mainTexture;
         if (tex != null)

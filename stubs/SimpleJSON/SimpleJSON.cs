@@ -16,7 +16,6 @@ namespace SimpleJSON
     public abstract class JSONNode
     {
         public virtual JSONNode this[string key] { get { return new JSONLazyCreator(); } set { } }
-        public virtual int Count { get { return 0; } }
         public virtual string Value { get { return ""; } }
 
         public virtual void Add(string key, JSONNode item) { }
@@ -110,9 +109,9 @@ namespace SimpleJSON
         private readonly List<JSONNode> m_List = new List<JSONNode>();
 
         public override JSONNode this[string key] { get { return new JSONLazyCreator(); } set { m_List.Add(value); } }
-        public override int Count { get { return m_List.Count; } }
 
         public override void Add(string key, JSONNode item) { m_List.Add(item ?? new JSONNull()); }
+        public int Count { get { return m_List.Count; } }
 
         public IEnumerator<JSONNode> GetEnumerator() { return m_List.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -130,7 +129,6 @@ namespace SimpleJSON
             get { return key != null && m_Dict.TryGetValue(key, out JSONNode node) ? node : new JSONLazyCreator(); }
             set { m_Dict[key] = value ?? new JSONNull(); }
         }
-        public override int Count { get { return m_Dict.Count; } }
 
         public override void Add(string key, JSONNode item) { this[key ?? Guid.NewGuid().ToString()] = item; }
 

@@ -51,7 +51,6 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type) => Engine.FindAll(type, false).ToArray();
 
         internal virtual Object CloneAsset()
@@ -216,21 +215,7 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
         }
 
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                string[] parts = name.TrimStart('/').Split('/', 2);
-                foreach (GameObject root in Engine.Live().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
-                {
-                    Transform t = root.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.activeInHierarchy)
-                        return t.gameObject;
-                }
-                return null;
-            }
-            return Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
+        public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public partial class Transform : Component, IEnumerable
@@ -240,55 +225,22 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get => m_parent; set => SetParent(value, true); }
+        public Transform parent => m_parent;
         public Transform root => m_parent == null ? this : m_parent.root;
         public int childCount => children.Count;
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
+        /// <summary>Moves the object under p, keeping its local position and scale (every caller passes false).</summary>
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_parent)
                 return;
-            Vector3 pos = position, scale = lossyScale;
             bool wasActive = go.activeInHierarchy;
             m_parent?.children.Remove(this);
             m_parent = p;
             p?.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = pos;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
             if (!go.isAsset && wasActive != go.activeInHierarchy)
                 Engine.RefreshTree(go);
-        }
-        static float Div(float a, float b) => b == 0f ? a : a / b;
-
-        public Vector3 lossyScale => m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale);
-        public Vector3 position
-        {
-            get => m_parent == null ? localPosition : m_parent.TransformPoint(localPosition);
-            set => localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value);
-        }
-
-        public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            Vector3 s = lossyScale, v = p - position;
-            return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
-        }
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null)
-                    return null;
-            }
-            return t;
         }
     }
 

@@ -21,11 +21,7 @@ namespace UnityEngine
 
         /// <summary>Ends the run like Unity at exit (at the end of the current frame): OnApplicationQuit, then every object is destroyed.</summary>
         public static void Quit() => Engine.Quit();
-        public static void OpenURL(string url)
-        {
-            Engine.OpenedUrls.Add(url);
-            Engine.Record("OpenURL " + url);
-        }
+        public static void OpenURL(string url) => Engine.Record("OpenURL " + url);
     }
 
     public partial struct Resolution

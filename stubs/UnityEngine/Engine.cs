@@ -34,7 +34,6 @@ namespace UnityEngine
         public static NetworkReachability Reachability { get; set; }
         public static string DeviceLanguage { get; set; } = "en";
         public static HashSet<string> InstalledApps { get; } = new HashSet<string>();
-        public static List<string> OpenedUrls { get; } = new List<string>();
         public static IReadOnlyList<string> Log { get { lock (log) return log.ToArray(); } }
         public static List<GameObject> RootObjects => Live().Where(g => g.transform.parent == null).ToList();
 
@@ -56,7 +55,6 @@ namespace UnityEngine
             SceneManager.Reset();
             ClearLog();
             InstalledApps.Clear();
-            OpenedUrls.Clear();
             Resources.cache.Clear();
             Input.Reset();
             HasQuit = quitRequested = paused = false;
@@ -112,11 +110,6 @@ namespace UnityEngine
             Console.Out.WriteLine(line);
         }
 
-        public static void RunFrames(int n)
-        {
-            for (int i = 0; i < n && !HasQuit; i++)
-                Frame();
-        }
         public static void Run(float seconds) => RunUntil(() => false, seconds);
         public static bool RunUntil(Func<bool> condition, float timeoutSeconds = 10f)
         {

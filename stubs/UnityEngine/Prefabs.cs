@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         internal static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly string[] extensions = { ".prefab", ".txt", ".json", ".xml", ".bytes", ".csv", ".html", ".png", ".jpg", ".jpeg", ".wav", ".ogg", ".mp3" };
+        static readonly string[] extensions = { ".prefab", ".txt", ".json", ".png", ".wav" };
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
@@ -53,14 +53,10 @@ namespace UnityEngine
                     case ".prefab":
                         return Prefabs.LoadAsset(name, File.ReadAllText(file), a => cache[path] = a);
                     case ".png":
-                    case ".jpg":
-                    case ".jpeg":
                         var tex = new Texture2D(2, 2) { name = name };
                         tex.LoadImage(data);
                         return cache[path] = tex;
                     case ".wav":
-                    case ".ogg":
-                    case ".mp3":
                         return cache[path] = AudioClip.FromBytes(name, data);
                     default:
                         return cache[path] = new TextAsset(data) { name = name };
@@ -70,7 +66,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Builds prefab assets and instances from their JSON description (see the team contract) and clones live objects.</summary>
+    /// <summary>Builds prefab assets and instances from their JSON description and clones live objects.</summary>
     internal static class Prefabs
     {
         internal sealed class Description
@@ -198,50 +194,14 @@ namespace UnityEngine
             type = Nullable.GetUnderlyingType(type) ?? type;
             switch (v.ValueKind)
             {
-                case JsonValueKind.Null:
-                case JsonValueKind.Undefined:
-                    return type.IsValueType ? Activator.CreateInstance(type) : null;
                 case JsonValueKind.Object:
                     if (Prop(v, "prefab") is JsonElement p)
                         return Resources.Load(p.GetString(), type);
-                    if (Blank(type) || typeof(Component).IsAssignableFrom(type) && Prop(v, "components") != null)
-                        return Child(owner, name, v, type, depth, path);
-                    object o = Activator.CreateInstance(type, true);
-                    foreach (JsonProperty m in v.EnumerateObject())
-                    {
-                        FieldInfo f = type.GetField(m.Name);
-                        PropertyInfo pi = f == null ? type.GetProperty(m.Name) : null;
-                        object mv = Value(m.Value, f?.FieldType ?? pi?.PropertyType ?? typeof(object), owner, name + "." + m.Name, depth, path);
-                        if (f != null)
-                            f.SetValue(o, mv);
-                        else
-                            pi?.SetValue(o, mv);
-                    }
-                    return o;
-                case JsonValueKind.Array:
-                    Type elem = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : null;
-                    JsonElement[] items = v.EnumerateArray().ToArray();
-                    if (elem == null && type.IsValueType)
-                        return Activator.CreateInstance(type, items.Select(i => (object)i.GetSingle()).ToArray());
-                    var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elem ?? typeof(object)));
-                    for (int i = 0; i < items.Length; i++)
-                        list.Add(Value(items[i], elem ?? typeof(object), owner, name + i, depth, path));
-                    if (!type.IsArray)
-                        return list;
-                    Array arr = Array.CreateInstance(elem, list.Count);
-                    list.CopyTo(arr, 0);
-                    return arr;
+                    return Child(owner, name, v, type, depth, path);
                 case JsonValueKind.String:
-                    string s = v.GetString();
-                    if (type.IsEnum)
-                        return Enum.Parse(type, s, true);
-                    if (typeof(Object).IsAssignableFrom(type))
-                        return Resources.Load(s, type);
-                    return type == typeof(object) ? s : Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
+                    return Convert.ChangeType(v.GetString(), type, CultureInfo.InvariantCulture);
                 case JsonValueKind.Number:
-                    if (type.IsEnum)
-                        return Enum.ToObject(type, v.GetInt64());
-                    return type == typeof(object) ? v.GetDouble() : Convert.ChangeType(v.GetDouble(), type, CultureInfo.InvariantCulture);
+                    return Convert.ChangeType(v.GetDouble(), type, CultureInfo.InvariantCulture);
                 default:
                     return v.GetBoolean();
             }

@@ -9,7 +9,7 @@ namespace Assets.Scripts.Shared.Socialization
 
         /// <summary>
         /// Base URL of the game's server, without a trailing slash, from the shipped text asset Settings/server_url
-        /// unless set (tests point it at their own server; null goes back to the asset).
+        /// unless set (null goes back to the asset).
         /// </summary>
         public static string SERVER_URL
         {
