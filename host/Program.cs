@@ -15,11 +15,11 @@ using UnityEngine;
 /// </summary>
 public static partial class Host
 {
-    /// <summary>Kept across scenes (its OnDestroy ends the first session), made with the first menu.</summary>
+    /// <summary>
+    /// Kept across scenes (its OnDestroy ends the first session), made with the first menu; so is FeatureManager (its
+    /// features are set up once a session; InternetStatus reads it).
+    /// </summary>
     private static GameObject statistics;
-
-    /// <summary>Kept across scenes (its features are set up once a session; InternetStatus reads it), made with the first menu.</summary>
-    private static GameObject features;
 
     public static int Main(string[] args)
     {
@@ -137,13 +137,9 @@ public static partial class Host
         {
             statistics = new GameObject("Statistics", typeof(Assets.Scripts.Shared.Statistics.Statistics));
             UnityEngine.Object.DontDestroyOnLoad(statistics);
+            UnityEngine.Object.DontDestroyOnLoad(Add<FeatureManager>("FeatureManager", features => SetField(features, "CurrentVersion", FeatureManager.AVAILABLE_VERSIONS.COOL_JIGSAW_PUZZLES_ANDROID)));
         }
         Add<LoadingTipsManager>("LoadingTipsManager", tips => tips.tipsFile = Resources.Load<TextAsset>("Configs/tips"));
-        if (features == null)
-        {
-            features = Add<FeatureManager>("FeatureManager", manager => SetField(manager, "CurrentVersion", FeatureManager.AVAILABLE_VERSIONS.COOL_JIGSAW_PUZZLES_ANDROID)).gameObject;
-            UnityEngine.Object.DontDestroyOnLoad(features);
-        }
         new GameObject("BackgroundMusicSource", typeof(AudioSource), typeof(BackgroundMusicSource));
         new GameObject("MusicPlayer", typeof(AudioSource), typeof(MusicPlayer));
         new GameObject("ApplicationsRewarder", typeof(ApplicationsRewarder));

@@ -109,9 +109,9 @@ namespace SimpleJSON
         private readonly List<JSONNode> m_List = new List<JSONNode>();
 
         public override JSONNode this[string key] { get { return new JSONLazyCreator(); } set { m_List.Add(value); } }
+        public int Count { get { return m_List.Count; } }
 
         public override void Add(string key, JSONNode item) { m_List.Add(item ?? new JSONNull()); }
-        public int Count { get { return m_List.Count; } }
 
         public IEnumerator<JSONNode> GetEnumerator() { return m_List.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }

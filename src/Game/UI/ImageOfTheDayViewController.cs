@@ -35,6 +35,11 @@ namespace Game.UI
             UIManager.ShowLoadingWhileMonoDownloading(20f);
         }
 
+        public override void PrepareViewBeforeShow()
+        {
+            UIEventListener.Get(view.btnBack).onClick = go => HandleBackAction();
+        }
+
         /// <summary>A game started here is recorded under the image-of-the-day set (GameManager.TriggerMenu comes back to this view).</summary>
         public override void ShowView()
         {
@@ -43,11 +48,6 @@ namespace Game.UI
             {
                 GameState.PictureSetAlias = set.Alias;
             }
-        }
-
-        public override void PrepareViewBeforeShow()
-        {
-            UIEventListener.Get(view.btnBack).onClick = go => HandleBackAction();
         }
 
         public override void PrepareViewBeforeHide()
