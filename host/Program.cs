@@ -174,6 +174,7 @@ public static partial class Host
     private static void FreshStatics()
     {
         GameState.PictureSetAlias = string.Empty;
+        GameState.Mode = 4;
         GameManager.IsOpenedLastPlayerPackage = false;
         FeatureManager.UsedFeature.Clear();
         typeof(ScreenSizeHelper).GetField("_screenSize", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0f);

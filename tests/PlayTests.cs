@@ -29,6 +29,7 @@ public class PlayTests : IDisposable
         foreach (string command in before) Host.Execute(command);
         Host.Execute("tap Picture_" + picture);
         Host.Execute("tap btnPlay");
+        Assert.True(Engine.RunUntil(() => Engine.Log.Any(line => line.StartsWith("Statistics GameTime Start"))));
         Assert.Equal("game", Assets.Scripts.Shared.SceneManager.ActiveSceneName);
     }
 
@@ -70,6 +71,7 @@ public class PlayTests : IDisposable
         Engine.ClearLog();
         Host.Execute("tap btnPlay");
 
+        Assert.True(Engine.RunUntil(() => Engine.Log.Contains("Statistics GameTime StartNewTimer GameTime_PokemonArts_1_66_True")));
         Assert.Equal("game", Assets.Scripts.Shared.SceneManager.ActiveSceneName);
         Assert.Contains(Engine.Log, line => line.StartsWith("Loading "));
         Assert.False(File.Exists(board));
@@ -77,7 +79,6 @@ public class PlayTests : IDisposable
         Assert.Equal(1, GameState.GetIndex());
         Assert.Equal(1, SettingsManager.GetInt(SettingsManager.LastOpenPicture));
         Assert.Equal(2, SettingsManager.GetInt(SettingsManager.lastUsedMode));
-        Assert.Contains("Statistics GameTime StartNewTimer GameTime_PokemonArts_1_66_True", Engine.Log);
     }
 
     [Fact]

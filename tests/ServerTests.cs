@@ -168,7 +168,7 @@ public class ServerTests : IDisposable
         Assert.True(Engine.RunUntil(() => GameObject.Find("Picture_iotd0") != null));
         Host.Execute("tap Picture_iotd0");
         Host.Execute("tap btnPlay");
-        Assert.Contains("Statistics GameTime StartNewTimer GameTime_ImageOfTheDay_0_150_False", Engine.Log);
+        Assert.True(Engine.RunUntil(() => Engine.Log.Contains("Statistics GameTime StartNewTimer GameTime_ImageOfTheDay_0_150_False")));
 
         Host.Execute("send SharingListener LoadMenuScene true");
         Assert.True(Engine.RunUntil(() => NavigationController.TopController is ImageOfTheDayViewController && !UIManager.IsLoadingViewShown));
