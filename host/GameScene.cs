@@ -7,7 +7,7 @@ public static partial class Host
     /// the UI root (the game's start, pauses and end for Statistics; the congratulations view) and SharingListener,
     /// which the native side tells to go back to the menu.
     /// </summary>
-    static partial void BuildGameScene()
+    private static void BuildGameScene()
     {
         GameObject root = BuildUiRoot();
         new GameObject("AssemblePageUIManager", typeof(AssemblePageUIManager)).transform.SetParent(root.transform, false);

@@ -56,7 +56,7 @@ public static partial class Host
         FreshStatics();
         Engine.RegisterScene("loading", BuildLoadingScene);
         Engine.RegisterScene(URLManager.MENU_SCENE, BuildMenuScene);
-        Engine.RegisterScene("game", () => BuildGameScene());
+        Engine.RegisterScene("game", BuildGameScene);
         Engine.LoadScene("loading");
         Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == URLManager.MENU_SCENE
                               && NavigationController.TopController != null && !UIManager.IsLoadingViewShown, 20f);
@@ -119,9 +119,6 @@ public static partial class Host
         Engine.Run(0.3f);
         return output.ToString();
     }
-
-    /// <summary>The game scene's objects (host/GameScene.cs).</summary>
-    static partial void BuildGameScene();
 
     private static void BuildLoadingScene()
     {
@@ -189,19 +186,7 @@ public static partial class Host
         ViewControllerBase top = NavigationController.TopController;
         IEnumerable<GameObject> roots = Engine.RootObjects;
         if (top != null) roots = new[] { top.ViewObject }.Concat(roots);
-        return roots.Select(root => Find(root.transform, name)).FirstOrDefault(go => go != null);
-    }
-
-    private static GameObject Find(Transform t, string name)
-    {
-        if (!t.gameObject.activeInHierarchy) return null;
-        if (t.name == name) return t.gameObject;
-        foreach (Transform child in t)
-        {
-            GameObject found = Find(child, name);
-            if (found != null) return found;
-        }
-        return null;
+        return roots.SelectMany(root => root.GetComponentsInChildren<Transform>()).FirstOrDefault(t => t.name == name)?.gameObject;
     }
 
     /// <summary>The display: the active objects that show something or hold others, as an indented tree.</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
 using System.Xml.Serialization;
 using Assets.Scripts.Shared.Engine.UI;
@@ -111,9 +110,9 @@ public class EventsTests : IDisposable
         new HttpClient().GetStringAsync(ServerConst.SERVER_URL + "/offers/set/rival?event=7&score=500").Wait();
         var records = SpecialEventTableRecordsManager.Instance;
         records.SetScore(300);
-        Host.Execute("wait 0.5");
+        Assert.True(Engine.RunUntil(() => Engine.Log.Any(line => line.StartsWith("Request= ") && line.Contains("/set/"))));
         records.AddScore(300);
-        Host.Execute("wait 0.5");
+        Assert.True(Engine.RunUntil(() => Engine.Log.Any(line => line.StartsWith("Request= ") && line.Contains("/add/"))));
         records.GetTableRecord(true);
         Assert.True(Engine.RunUntil(() => view.tableRecords.GetComponentsInChildren<UILabel>().Length == 8));
         Assert.Equal(new[] { "Puzzle Guru", "15000", "+50", "1. " + ServerConst.HARDWARE_ID + " 600", "Puzzle Experts", "10000", "+50", "2. rival 500" },

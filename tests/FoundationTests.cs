@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Threading.Tasks;
 using Assets.Scripts.Shared;
 using DLC;
 using GameProgress;
@@ -152,7 +150,7 @@ public class FoundationTests
         Assert.True(SettingsManager.isPackagesInActualState(2));
         Assert.False(SettingsManager.isPackagesInActualState(3));
 
-        Engine.Start(StartEngine());
+        StartEngine();
         Assert.False(SettingsManager.HasKey(SettingsManager.Email));
     }
 
@@ -314,24 +312,11 @@ public class FoundationTests
     {
         StartEngine();
         int port = ServerTests.FreePort();
-        var modified = new DateTime(2024, 3, 1, 12, 30, 0, DateTimeKind.Utc);
-        string url = "http://127.0.0.1:" + port + "/";
-        using (var listener = new HttpListener())
+        string root = Path.Combine(AppContext.BaseDirectory, "data"), url = "http://127.0.0.1:" + port + "/";
+        DateTime modified = File.GetLastWriteTimeUtc(Path.Combine(root, "content.json"));
+        modified = modified.AddTicks(-(modified.Ticks % TimeSpan.TicksPerSecond));
+        using (GameServerProgram.Start(root, port))
         {
-            listener.Prefixes.Add(url);
-            listener.Start();
-            Task.Run(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = listener.GetContext(); } catch (Exception) { return; }
-                    context.Response.StatusCode = context.Request.Url.AbsolutePath == "/content.json" ? 200 : 404;
-                    context.Response.Headers.Add("Last-Modified", modified.ToString("R"));
-                    context.Response.Close();
-                }
-            });
-
             using (var getter = new DateGetterFromServer(url + "content.json"))
             {
                 Assert.True(getter.WebResponseSucsess);
@@ -341,7 +326,6 @@ public class FoundationTests
             {
                 Assert.False(missing.WebResponseSucsess);
             }
-            listener.Stop();
         }
 
         using (var refused = new DateGetterFromServer(url + "content.json"))

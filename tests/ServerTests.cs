@@ -106,6 +106,7 @@ public class ServerTests : IDisposable
 
         Engine.ClearLog();
         Host.Execute("tap Package_Cities");
+        Assert.IsType<PreviewPackageViewController>(NavigationController.TopController);
         Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(PreviewPackageItem)).Cast<PreviewPackageItem>(), item => Assert.True(item.TextureLoaded()));
         Assert.DoesNotContain(Engine.Log, line => line.Contains("MonoDownloader: "));
     }

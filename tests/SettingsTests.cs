@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
 using Assets.Scripts.Shared.Engine.UI;
 using Assets.Scripts.Shared.Socialization;
 using Game.UI;

@@ -12,7 +12,7 @@ namespace BestHTTP
 
     public class HTTPRequest
     {
-        private static readonly HttpClient Client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
+        private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
 
         public Uri Uri { get; private set; }
         public HTTPMethods MethodType { get; set; }
@@ -34,11 +34,9 @@ namespace BestHTTP
                 HTTPResponse response = null;
                 try
                 {
-                    using (var message = new HttpRequestMessage(new HttpMethod(MethodType.ToString().ToUpperInvariant()), Uri))
-                    using (var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(60)))
-                    using (HttpResponseMessage answer = await Client.SendAsync(message, cts.Token))
+                    using (HttpResponseMessage answer = await Client.GetAsync(Uri))
                     {
-                        response = new HTTPResponse(answer, await answer.Content.ReadAsByteArrayAsync(cts.Token));
+                        response = new HTTPResponse(answer, await answer.Content.ReadAsByteArrayAsync());
                     }
                 }
                 catch (Exception)

@@ -60,14 +60,15 @@ public static class GameServerProgram
                 if (file.StartsWith(root) && File.Exists(file))
                 {
                     body = File.ReadAllBytes(file);
-                    if (file.EndsWith(".png")) Thread.Sleep(pictureDelayMs);
+                    bool picture = file.EndsWith(".png");
+                    if (picture) Thread.Sleep(pictureDelayMs);
                     response.Headers.Set(HttpResponseHeader.LastModified, File.GetLastWriteTimeUtc(file).ToString("R"));
-                    response.ContentType = file.EndsWith(".png") ? "image/png" : "application/json";
+                    response.ContentType = picture ? "image/png" : "application/json";
                 }
             }
             response.StatusCode = body == null ? 404 : 200;
             Console.WriteLine(request.HttpMethod + " " + request.Url.PathAndQuery + " " + response.StatusCode);
-            if (body != null && request.HttpMethod != "HEAD")
+            if (body != null)
             {
                 response.ContentLength64 = body.Length;
                 response.OutputStream.Write(body, 0, body.Length);

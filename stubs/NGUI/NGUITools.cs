@@ -3,24 +3,16 @@ using UnityEngine;
 
 public static class NGUITools
 {
-    /// <summary>A fresh copy of prefab (named "&lt;prefab&gt;(Clone)"), built under parent before its Awake (local position zero, scale one).</summary>
+    /// <summary>A fresh copy of prefab (named "&lt;prefab&gt;(Clone)") under parent, at local position zero and scale one.</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        var go = (parent != null ? Object.Instantiate(prefab, parent.transform) : Object.Instantiate(prefab)) as GameObject;
-        Attach(parent, go);
-        return go;
-    }
-
-    private static void Attach(GameObject parent, GameObject go)
-    {
-        if (go == null || parent == null)
+        GameObject go = Object.Instantiate(prefab, parent != null ? parent.transform : null);
+        if (parent != null)
         {
-            return;
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localScale = Vector3.one;
         }
-        Transform t = go.transform;
-        t.SetParent(parent.transform, false);
-        t.localPosition = Vector3.zero;
-        t.localScale = Vector3.one;
+        return go;
     }
 
     /// <summary>Destroys at the end of the frame; a GameObject (or its Transform) is taken off its parent at once.</summary>

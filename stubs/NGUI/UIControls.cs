@@ -31,8 +31,6 @@ public class UIButtonColor : UIWidgetContainer
 
 public class UIButton : UIButtonColor
 {
-    public static UIButton current;
-
     private string mNormalSprite;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
@@ -41,7 +39,7 @@ public class UIButton : UIButtonColor
     protected virtual void Awake()
     {
         UISprite sprite = GetComponent<UISprite>();
-        if (mNormalSprite == null && sprite != null)
+        if (sprite != null)
         {
             mNormalSprite = sprite.spriteName;
         }
@@ -60,11 +58,9 @@ public class UIButton : UIButtonColor
     /// <summary>NGUI's click message: runs onClick while the button is enabled.</summary>
     protected virtual void OnClick()
     {
-        if (current == null && isEnabled)
+        if (isEnabled)
         {
-            current = this;
             EventDelegate.Execute(onClick);
-            current = null;
         }
     }
 }

@@ -18,9 +18,6 @@ namespace SimpleJSON
         public virtual JSONNode this[string key] { get { return new JSONLazyCreator(); } set { } }
         public virtual string Value { get { return ""; } }
 
-        public virtual void Add(string key, JSONNode item) { }
-        public void Add(JSONNode item) { Add(null, item); }
-
         public virtual int AsInt { get { return (int)AsDouble; } }
         public virtual float AsFloat { get { return (float)AsDouble; } }
         public virtual double AsDouble { get { return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; } }
@@ -31,12 +28,9 @@ namespace SimpleJSON
         /// <summary>The node written as compact JSON (a string node gives its quoted form).</summary>
         public abstract override string ToString();
 
-        public string SaveToJSON(bool indented = false)
+        /// <summary>The node written as indented JSON.</summary>
+        public string SaveToJSON(bool indented)
         {
-            if (!indented)
-            {
-                return ToString();
-            }
             using (JsonDocument doc = JsonDocument.Parse(ToString()))
             {
                 return JsonSerializer.Serialize(doc.RootElement, new JsonSerializerOptions { WriteIndented = true, Encoder = JSONData.Encoder });
@@ -63,7 +57,7 @@ namespace SimpleJSON
 
         public override bool Equals(object obj)
         {
-            return ReferenceEquals(this, obj) || (obj is string s && !(this is JSONNull) && Value == s);
+            return ReferenceEquals(this, obj);
         }
         public override int GetHashCode() { return base.GetHashCode(); }
     }
@@ -108,10 +102,9 @@ namespace SimpleJSON
     {
         private readonly List<JSONNode> m_List = new List<JSONNode>();
 
-        public override JSONNode this[string key] { get { return new JSONLazyCreator(); } set { m_List.Add(value); } }
         public int Count { get { return m_List.Count; } }
 
-        public override void Add(string key, JSONNode item) { m_List.Add(item ?? new JSONNull()); }
+        public void Add(JSONNode item) { m_List.Add(item ?? new JSONNull()); }
 
         public IEnumerator<JSONNode> GetEnumerator() { return m_List.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -129,8 +122,6 @@ namespace SimpleJSON
             get { return key != null && m_Dict.TryGetValue(key, out JSONNode node) ? node : new JSONLazyCreator(); }
             set { m_Dict[key] = value ?? new JSONNull(); }
         }
-
-        public override void Add(string key, JSONNode item) { this[key ?? Guid.NewGuid().ToString()] = item; }
 
         public IEnumerator<KeyValuePair<string, JSONNode>> GetEnumerator() { return m_Dict.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }

@@ -18,8 +18,6 @@ namespace SmartLocalization
             this.languageCode = languageCode;
             this.nativeName = nativeName;
         }
-
-        public override string ToString() { return languageCode; }
     }
 
     /// <summary>
@@ -30,7 +28,7 @@ namespace SmartLocalization
     /// </summary>
     public class LanguageManager : MonoBehaviour
     {
-        public const string LocalizationFolder = "Localization";
+        private const string LocalizationFolder = "Localization";
 
         private static LanguageManager s_Instance;
 
@@ -58,7 +56,7 @@ namespace SmartLocalization
         public string LoadedLanguage { get { return CurrentlyLoadedCulture != null ? CurrentlyLoadedCulture.languageCode : null; } }
 
         /// <summary>Key → text of the loaded language.</summary>
-        public Dictionary<string, string> RawTextDatabase { get; private set; } = new Dictionary<string, string>();
+        private Dictionary<string, string> RawTextDatabase { get; set; } = new Dictionary<string, string>();
 
         private List<SmartCultureInfo> Languages
         {

@@ -10,8 +10,8 @@ namespace UnityEngine
 
     public partial class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; internal set; }
+        public int height { get; internal set; }
     }
 
     /// <summary>Holds real Color32 pixels; row 0 is the bottom row, as in Unity.</summary>
@@ -23,12 +23,10 @@ namespace UnityEngine
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            base.width = width;
-            base.height = height;
+            this.width = width;
+            this.height = height;
             pixels = new Color32[width * height];
         }
-        public override int width { get => base.width; set { } }
-        public override int height { get => base.height; set { } }
 
         Color32[] Readable => isReadable ? pixels : throw new UnityException("Texture '" + name + "' is not readable");
         public Color32[] GetPixels32() => (Color32[])Readable.Clone();
@@ -36,8 +34,8 @@ namespace UnityEngine
         /// <summary>Like Unity: only the pixel buffer changes size; its content is undefined (cleared here).</summary>
         public bool Resize(int w, int h)
         {
-            base.width = w;
-            base.height = h;
+            width = w;
+            height = h;
             pixels = new Color32[w * h];
             return true;
         }

@@ -117,7 +117,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool m_active = true, isAsset, keep;
         internal Prefabs.Description prefab; // set on prefab asset roots
-        string m_name;
 
         public GameObject(string name, params Type[] components) : this(name)
         {
@@ -126,7 +125,7 @@ namespace UnityEngine
         }
         public GameObject(string name)
         {
-            m_name = name;
+            this.name = name;
             var t = new Transform { go = this };
             components.Add(t);
             transform = t;
@@ -136,8 +135,6 @@ namespace UnityEngine
                 Engine.objects.Add(this);
         }
 
-        internal override string GetName() => m_name;
-        internal override void SetName(string value) => m_name = value;
         public Transform transform { get; }
         public GameObject gameObject => this;
         public bool activeSelf => m_active;

@@ -41,10 +41,7 @@ namespace UnityEngine
         public static void Start(string dataFolder)
         {
             foreach (GameObject g in objects)
-            {
-                g.destroyed = true;
-                g.components.ForEach(c => c.destroyed = true);
-            }
+                MarkDestroyed(g);
             objects.Clear();
             behaviours.Clear();
             coroutines.Clear();
@@ -144,13 +141,9 @@ namespace UnityEngine
                 SceneManager.Step();
                 RunCoroutines(c => c.wait is WaitForFixedUpdate);
                 StartPending();
-                foreach (MonoBehaviour b in behaviours.ToArray())
-                    if (b.live && b.started)
-                        CallMessage(b, "Update", null);
+                SendToStarted("Update");
                 RunCoroutines(c => !(c.wait is WaitForEndOfFrame || c.wait is WaitForFixedUpdate));
-                foreach (MonoBehaviour b in behaviours.ToArray())
-                    if (b.live && b.started)
-                        CallMessage(b, "LateUpdate", null);
+                SendToStarted("LateUpdate");
                 phase = 2;
                 RunCoroutines(c => c.wait is WaitForEndOfFrame);
                 DestroyPending();
@@ -254,6 +247,13 @@ namespace UnityEngine
             }
         }
 
+        static void SendToStarted(string message)
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+                if (b.live && b.started)
+                    CallMessage(b, message, null);
+        }
+
         static void Broadcast(string message, object arg)
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
@@ -332,10 +332,7 @@ namespace UnityEngine
                 g.transform.m_parent?.children.Remove(g.transform);
                 g.transform.m_parent = null;
                 foreach (GameObject x in all)
-                {
-                    x.destroyed = true;
-                    x.components.ForEach(c => c.destroyed = true);
-                }
+                    MarkDestroyed(x);
                 return;
             }
             if (obj is Component comp)
@@ -354,6 +351,11 @@ namespace UnityEngine
                 CallMessage(so, "OnDestroy", null);
             }
             obj.destroyed = true;
+        }
+        static void MarkDestroyed(GameObject g)
+        {
+            g.destroyed = true;
+            g.components.ForEach(c => c.destroyed = true);
         }
         static void Disable(Behaviour b)
         {
@@ -385,10 +387,12 @@ namespace UnityEngine
         internal static void StopCoroutines(Predicate<Coroutine> which)
         {
             foreach (Coroutine c in coroutines.Where(c => which(c)).ToArray())
-            {
-                c.done = true;
-                coroutines.Remove(c);
-            }
+                End(c);
+        }
+        static void End(Coroutine c)
+        {
+            c.done = true;
+            coroutines.Remove(c);
         }
 
         static void Step(Coroutine c)
@@ -397,15 +401,13 @@ namespace UnityEngine
             {
                 if (!c.routine.MoveNext())
                 {
-                    c.done = true;
-                    coroutines.Remove(c);
+                    End(c);
                     return;
                 }
             }
             catch (Exception e)
             {
-                c.done = true;
-                coroutines.Remove(c);
+                End(c);
                 Debug.LogException(e);
                 return;
             }
@@ -424,8 +426,7 @@ namespace UnityEngine
                     continue;
                 if (c.owner.destroyed || !c.owner.go.activeInHierarchy)
                 {
-                    c.done = true;
-                    coroutines.Remove(c);
+                    End(c);
                     continue;
                 }
                 bool ready = c.wait switch

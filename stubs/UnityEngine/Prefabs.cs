@@ -47,11 +47,11 @@ namespace UnityEngine
                 string file = Path.Combine(root, path + ext);
                 if (!File.Exists(file))
                     continue;
+                if (ext == ".prefab")
+                    return Prefabs.LoadAsset(name, File.ReadAllText(file), a => cache[path] = a);
                 byte[] data = File.ReadAllBytes(file);
                 switch (ext)
                 {
-                    case ".prefab":
-                        return Prefabs.LoadAsset(name, File.ReadAllText(file), a => cache[path] = a);
                     case ".png":
                         var tex = new Texture2D(2, 2) { name = name };
                         tex.LoadImage(data);
