@@ -9,9 +9,9 @@ public class ExternalSDKFeature : IFeature
     Action initDelegate;
 
     /// <summary>
-    /// Never set: FeatureManager.InstantiateSdk assigns the instance to its own parameter.
+    /// The instance of the prefab, set by FeatureManager.InstantiateSdk when Init runs.
     /// </summary>
-    public GameObject SdKStorage { get; }
+    public GameObject SdKStorage { get; set; }
 
     public void InitDelegate( Action initDelegate )
     {

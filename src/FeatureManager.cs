@@ -170,16 +170,16 @@ public class FeatureManager : MonoBehaviour
 
         ExternalSDKFeature sdkFeature = new ExternalSDKFeature();
 
-        sdkFeature.InitDelegate(() => InstantiateSdk(path, sdkFeature.SdKStorage));
+        sdkFeature.InitDelegate(() => InstantiateSdk(path, sdkFeature));
 
         return sdkFeature;
     }
 
-    private void InstantiateSdk(string path, GameObject SdkStorage)
+    private void InstantiateSdk(string path, ExternalSDKFeature sdkFeature)
     {
         if (Resources.Load(path) != null)
         {
-            SdkStorage = Instantiate(Resources.Load(path)) as GameObject;
+            sdkFeature.SdKStorage = Instantiate(Resources.Load(path)) as GameObject;
         }
     }
     #endregion

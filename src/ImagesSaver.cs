@@ -65,8 +65,8 @@ public class ImagesSaver : MonoBehaviour
         foreach (var pictureSet in precompiledContent.PictureSets.Values)
         {
             yield return StartCoroutine(copyPrepackagedPictureSet(pictureSet));
-            // A set is marked AVAILABLE only after both orientations of every picture have been
-            // copied.
+            // A set is marked AVAILABLE only after the copy of both orientations of every picture
+            // has run; startGame's check marks a set with a file missing NOT_DOWNLOADED again.
             pictureSet.Status = PictureSetStatus.AVAILABLE;
             Content.AddPrepackagedPictureSet(pictureSet);
         }
@@ -115,8 +115,13 @@ public class ImagesSaver : MonoBehaviour
         using (WWW www = new WWW(from))
         {
             yield return www;
-            File.WriteAllBytes(to, www.bytes);
-            FileUtils.SetNoBackupFlag(to);
+            // A failed read writes nothing, so the next start's check finds the file missing and
+            // copies it again.
+            if (string.IsNullOrEmpty(www.error))
+            {
+                File.WriteAllBytes(to, www.bytes);
+                FileUtils.SetNoBackupFlag(to);
+            }
         }
     }
 
@@ -130,6 +135,7 @@ public class ImagesSaver : MonoBehaviour
             if (pictureSet.Status != PictureSetStatus.AVAILABLE && precompiledContent.PictureSets.ContainsKey(pictureSet.Alias))
             {
                 yield return StartCoroutine(copyPrepackagedPictureSet(pictureSet));
+                pictureSet.UpdateStatus();
             }
         }
 

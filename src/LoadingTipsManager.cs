@@ -24,20 +24,19 @@ public class LoadingTipsManager : MonoBehaviour
         try
         {
             // The tips file is split on '.', and each chunk has everything before its first space
-            // removed. A chunk with no space makes IndexOf return -1, and Remove then throws,
-            // which aborts parsing of the rest of the file.
+            // removed; a chunk with no space is kept whole, and a blank one (such as the line end
+            // after the last '.') is dropped.
             tipsList = tipsFile.ToString().Split('.').ToList();
             for (int i = 0; i < tipsList.Count; i++)
             {
-                if (tipsList[i] != string.Empty)
+                if (tipsList[i].Trim() != string.Empty)
                 {
-                    tipsList[i] = tipsList[i].Remove(0, tipsList[i].IndexOf(" "));
+                    tipsList[i] = tipsList[i].Remove(0, Math.Max(0, tipsList[i].IndexOf(" ")));
                 }
                 else
                 {
-                    // RemoveAt without decrementing i skips the element that follows, so two empty
-                    // chunks in a row leave one behind.
-                    tipsList.RemoveAt(i);
+                    // The next chunk moves into slot i, so i is checked again.
+                    tipsList.RemoveAt(i--);
                 }
             }
         }

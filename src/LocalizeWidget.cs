@@ -8,8 +8,8 @@ public class LocalizeWidget : MonoBehaviour
 {
 
     /// <summary>
-    /// The key is taken from the label's original text on the first Localize, so the label must be
-    /// authored with the key as its text.
+    /// The key is taken from the label's original text (a sprite's original sprite name) on the
+    /// first Localize, so the widget must be authored with the key as its text or sprite name.
     /// </summary>
     private string key;
 
@@ -43,6 +43,8 @@ public class LocalizeWidget : MonoBehaviour
 
         if (label != null && string.IsNullOrEmpty(key))
             key = label.text;
+        else if (sprite != null && string.IsNullOrEmpty(key))
+            key = sprite.spriteName;
         string text = loc.GetTextValue(key);
 
         if (string.IsNullOrEmpty(text))

@@ -11,14 +11,14 @@ public static class MeshToolbox
     {
         Mesh mesh = new Mesh();
 
-        // The plane's origin sits at the lower-left corner and it extends to (width, height) in
-        // the XY plane. The UV array below follows this vertex order.
+        // The plane's lower-left corner sits at (offsetX, offsetY) and it extends by (width, height)
+        // in the XY plane. The UV array below follows this vertex order.
         Vector3[] vertices = new Vector3[] 
         {
-            new Vector3(width, height, 0f),
-            new Vector3(width, 0f, 0f),
-            new Vector3(0f, height, 0f),
-            new Vector3(0f, 0f, 0f),
+            new Vector3(offsetX + width, offsetY + height, 0f),
+            new Vector3(offsetX + width, offsetY, 0f),
+            new Vector3(offsetX, offsetY + height, 0f),
+            new Vector3(offsetX, offsetY, 0f),
         };
 
         Vector2[] uv = new Vector2[] 

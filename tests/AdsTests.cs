@@ -43,6 +43,8 @@ public class AdsTests
         new GameObject("FeatureManager", typeof(FeatureManager));
         Assert.True(Engine.RunUntil(() => AdsManager.Instance != null, 2f));
         Engine.Frame();
+        Assert.Same(AdsManager.Instance.gameObject, ((ExternalSDKFeature)FeatureManager.UsedFeature[FeatureManager.AVAILABLE_SDK.ADS_MANAGER]).SdKStorage);
+        Assert.False(AdsManager.IsFullscreenLoaded()); // no interstitial requested yet
 
         Assert.Contains(Engine.Log, line => line.Contains("PromotionIntegratorToUnity(com.unity3d.player.UnityPlayer.currentActivity, 1)"));
         Assert.Contains(Engine.Log, line => line.Contains("PromotionIntegratorToUnity.InitPromotionIntegrator(http://"));

@@ -76,6 +76,12 @@ public class FoundationTests
         Assert.Equal(-1, after.GetProgress("MyImages", 0).normalProgress);
         Assert.Equal(-1, after.GetProgress("Other", 1).normalProgress);
         Assert.Equal(4, after.GetProgress("Other", 0).normalProgress);
+
+        // Adding the removed picture again, into the gap, keeps the later picture's entry.
+        after.AddProgress("MyImages", 0, 1, false);
+        GameProgressState refilled = GameProgressState.Load();
+        Assert.Equal(1, refilled.GetProgress("MyImages", 0).normalProgress);
+        Assert.Equal(4, refilled.GetProgress("MyImages", 1).normalProgress);
     }
 
     [Fact]

@@ -57,6 +57,12 @@ public class PromotedAppsTests : IDisposable
         Assert.Equal(App, SettingsManager.GetString(SettingsManager.SavedAppKey));
         Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
         Assert.Contains("OpenURL market://details?id=" + App, Engine.Log);
+
+        // Tiles are listed by priority: an app of priority 0 listed after it comes first.
+        Content.Instance.ApplicationSections["com.example.first"] = new DLC.Scam.ApplicationInfo("com.example.first", 0, "Textures/Apps/puzzleapp", "market://details?id=com.example.first");
+        Host.Execute("tap Package_Animals");
+        Host.Execute("tap " + Tile);
+        Assert.Equal("com.example.first", SettingsManager.GetString(SettingsManager.SavedAppKey));
     }
 
     [Fact]

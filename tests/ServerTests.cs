@@ -132,6 +132,15 @@ public class ServerTests : IDisposable
     public void BackDuringTheDownloadCancelsIt()
     {
         StartServer(1000);
+        // Back before the covers arrive: their downloads end after the items are gone.
+        Host.Boot(data);
+        Host.Execute("tap btnClose");
+        Host.Execute("tap Package_Cities");
+        Host.Execute("back");
+        Host.Execute("wait 1.5");
+        Assert.True(Downloaded("/Packages/Cities/Covers/c0.png"));
+        Assert.DoesNotContain(Engine.Log, line => line.StartsWith("Exception: "));
+
         OpenPreview(data);
         Host.Execute("tap btnDownload");
         Assert.True(UnityEngine.Object.FindObjectOfType<DownloadPreviewedPackage>().isDownloading);

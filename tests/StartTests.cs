@@ -53,6 +53,25 @@ public class StartTests : IDisposable
         Host.Boot(data);
         Assert.All(copies, file => Assert.Equal(written[file], File.GetLastWriteTimeUtc(file)));
         Assert.IsType<PlayPackageViewController>(NavigationController.TopController);
+
+        // A shipped file that can't be read writes nothing; the next start copies it and the set is available again.
+        string art1 = copies.Single(file => Path.GetFileName(file) == "art1.png");
+        string source = Path.Combine(shipped, Path.GetRelativePath(Application.persistentDataPath, art1));
+        File.Delete(art1);
+        File.Move(source, source + ".away");
+        try
+        {
+            Host.Boot(data);
+        }
+        finally
+        {
+            File.Move(source + ".away", source);
+        }
+        Assert.False(File.Exists(art1));
+        Assert.Equal(PictureSetStatus.NOT_DOWNLOADED, Content.GetPictureSet("PokemonArts").Status);
+        Host.Boot(data);
+        Assert.Equal(File.ReadAllBytes(source), File.ReadAllBytes(art1));
+        Assert.Equal(PictureSetStatus.AVAILABLE, Content.GetPictureSet("PokemonArts").Status);
     }
 
     [Fact]
@@ -65,6 +84,8 @@ public class StartTests : IDisposable
         Assert.Contains("state [sprite package_locked]", screen);
         Assert.Contains("Thumb_art2 [texture art2]", screen);
         Assert.Contains("labelTips \"Tip: ", screen);
+        // The tips file ends with a line end after its last '.': no blank tip is left to pick.
+        Assert.All(Enumerable.Range(0, 40).Select(i => LoadingTipsManager.GetRandomTip()), tip => Assert.StartsWith("Tip: ", tip));
         Assert.Equal("art1", CentredPicture());
 
         SettingsManager.SetString(SettingsManager.LastPackageCode, "Landscapes");

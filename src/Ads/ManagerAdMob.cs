@@ -86,11 +86,15 @@ namespace Ads
 		}
 
 		/// <summary>
-		/// Must be called once per instance, or handlers pile up on the shared video object.
+		/// Must be called once per instance, or handlers pile up on the shared video object. Also
+		/// destroys the interstitial and the banner.
 		/// </summary>
 		public void Dispose()
 		{
 			DisposeInterstitialActions();
+			DestroyInterstitial();
+			interstitial = null;
+			_DestroyBanner();
 
 			// RewardBasedVideoAd is a singleton, so handlers should be added only once.
 			rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
@@ -124,8 +128,8 @@ namespace Ads
 
 		public bool IsFullScreenLoaded()
 		{
-			// Throws if no interstitial was requested yet, since the field is still null.
-			return interstitial.IsLoaded();
+			// False while no interstitial was requested yet.
+			return interstitial != null && interstitial.IsLoaded();
 		}
 
 		#endregion
@@ -201,7 +205,7 @@ namespace Ads
 			}
 			else
 			{
-				OnAdRewarded = (bool sucsess) => { };
+				this.OnAdRewarded = (bool sucsess) => { };
 			}
 		}
 
@@ -240,6 +244,13 @@ namespace Ads
 
 			// Cleared after one call, so each show delivers its close callback only once.
 			OnFullScreenClosed = null;
+
+			// An interstitial is shown only once: the closed one is destroyed and the next is a new
+			// object.
+			DisposeInterstitialActions();
+			DestroyInterstitial();
+			interstitial = null;
+			RequestInterstitial();
 		}
 
 
@@ -250,9 +261,6 @@ namespace Ads
 				this.OnFullScreenClosed = OnFullScreenClosed;
 
 				interstitial.Show();
-
-				// Requests the next interstitial right after showing, reusing the same object.
-				RequestInterstitial();
 			}
             
 		}

@@ -86,7 +86,7 @@ namespace Ads {
 
 		public void Dispose()
 		{
-			
+			promotionServerIntegrator.Dispose();
 		}
 	}
 }

@@ -63,9 +63,8 @@ namespace GameProgress
 
         public void RemoveProgress( int index )
         {
-            // Removing shifts later entries down, so the loop does not check the entry that moves
-            // into slot i; a duplicate index right after it can survive.
-            for (int i = 0; i < pictures.Length; i++)
+            // Walks from the end, so removing an entry shifts down only entries already checked.
+            for (int i = pictures.Length - 1; i >= 0; i--)
             {
                 if(pictures[i].index == index)
                 {
@@ -77,24 +76,23 @@ namespace GameProgress
 
         /// <summary>
         /// Pads the array with fresh entries up to index, keeping existing ones in place; adding
-        /// index 3 to a two-entry array gives entries 0, 1, 2 and 3.
+        /// index 3 to a two-entry array gives entries 0, 1, 2 and 3. Only indexes not held yet get
+        /// an entry, so after a removal left a gap no entry is dropped or doubled.
         /// </summary>
         public PictureProgress AddPicture( int index )
         {
             Debug.Log( "Add: " + index );
 
-            // If index is below the current length, the new array is shorter and entries past
-            // index are dropped.
-            PictureProgress[] temp = new PictureProgress[index + 1];
-
-            for (int i = 0; i < temp.Length; i++)
+            for (int i = 0; i <= index; i++)
             {
-                temp[i] = i < pictures.Length ? pictures[i] : new PictureProgress( i );
+                if (findPictureIndex( i ) == -1)
+                {
+                    Array.Resize( ref pictures, pictures.Length + 1 );
+                    pictures[pictures.Length - 1] = new PictureProgress( i );
+                }
             }
 
-            pictures = temp;
-
-            return temp[index];
+            return pictures[findPictureIndex( index )];
         }
 
         int findPictureIndex( int index )

@@ -351,7 +351,7 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
 
             SettingsManager.SetString("package_code", set.Alias);
         }
-        else
+        else if (set != null)
         {
             SettingsManager.SetString("last_clicked_package_code", set.Alias);
             Assets.Scripts.Shared.Engine.UI.NavigationController.PushViewControllerPopUp(new ScamViewController());

@@ -89,6 +89,8 @@ namespace Game.UI
 			}
 			else
 			{
+				// Kept apart from the field, which Dispose clears while the download may still run.
+				Picture downloadedPicture = picture;
 				MonoDownloader.Instance.StartDownload(
 					picture.ExternalCoverPath,
 					CoverPath,
@@ -98,7 +100,7 @@ namespace Game.UI
 						// visible.
 						if(task.IsSuccesfull)
 						{
-							picture.UpdateCover = false;
+							downloadedPicture.UpdateCover = false;
 							UpdateCover();
 						}
 					}

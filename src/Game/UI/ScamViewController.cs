@@ -36,7 +36,7 @@ namespace Game.UI
 				}
 			}
 
-			_applicationsList.OrderBy(item => item.Priority);
+			_applicationsList = _applicationsList.OrderBy(item => item.Priority).ToList();
 		}
 
 		public override void OnViewCreation ()

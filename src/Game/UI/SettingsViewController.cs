@@ -189,9 +189,9 @@ namespace Game.UI
             _languageManager.OnChangeLanguage -= UpdateLanguagesTogglesState;
             _languageManager.OnChangeLanguage -= UpdateMusicSectionLabels;
 
-            // Only the sound slider's delegates are cleared here. The music slider's list keeps
-            // its handler, so every show adds another OnMusicChange.
+            // Both sliders' delegates are cleared, so each show adds its handlers once.
             settingsView.sliderSound.onChange.Clear();
+            settingsView.sliderMusic.onChange.Clear();
         }
 
         private void UpdateTabsStorageVisiblity()
@@ -576,7 +576,8 @@ namespace Game.UI
         private void OnUpdateContentBtnClicked(GameObject go)
         {
             // Set before the ping and cleared inside the callback, so it is true only while the
-            // reachability check is pending.
+            // reachability check is pending; a tap meanwhile does nothing.
+            if (isUpdateContentClicked) return;
             isUpdateContentClicked = true;
 
             InternetStatus.IsInternetAvailableByServerPing((bool isAvailable) =>
