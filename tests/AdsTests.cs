@@ -10,7 +10,7 @@ using Utility.Random;
 using Xunit;
 
 /// <summary>
-/// [ads]: FeatureManager starts AdsManager, AdsManager joined to the AdMob controller, the weighted list, BannerInfo.
+/// FeatureManager starts AdsManager, AdsManager joined to the AdMob controller, the weighted list, BannerInfo.
 /// </summary>
 public class AdsTests
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the [cutting] issue, through TextureWizard as the game calls it.</summary>
+/// <summary>Cutting a picture into pieces, through TextureWizard as the game calls it.</summary>
 public class CuttingTests
 {
     private const float Overlap = 0.3f;

@@ -13,7 +13,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// [events]: the special event (Spring Cup, a competition on the set EventFlowers) and the special offer of the server
+/// The special event (Spring Cup, a competition on the set EventFlowers) and the special offer of the server
 /// stand-in, from the menu to their screens, run from the start command.
 /// </summary>
 public class EventsTests : IDisposable

@@ -15,7 +15,7 @@ using Xunit;
 public class CreatedSingleton : MonoSingleton<CreatedSingleton> { }
 public class FoundSingleton : MonoSingleton<FoundSingleton> { }
 
-/// <summary>The stand-alone jobs of the [foundation] issue, through the first commit's code.</summary>
+/// <summary>The game's classes tested on their own: progress, field sizes, settings, helpers, special events, dates and prefabs.</summary>
 public class FoundationTests
 {
     private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;

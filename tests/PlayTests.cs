@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// [play]: a picture tapped in the menu opens the difficulty selector, Play starts the game scene, Statistics times
+/// A picture tapped in the menu opens the difficulty selector, Play starts the game scene, Statistics times
 /// the game and its completion, and the native message brings the menu back on the picture played.
 /// </summary>
 public class PlayTests : IDisposable

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// [promoted apps]: a set that is not opened shows the promoted-apps popup; installing the app picked there opens the set.
+/// A set that is not opened shows the promoted-apps popup; installing the app picked there opens the set.
 /// </summary>
 public class PromotedAppsTests : IDisposable
 {

@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// [server]: content fetch, preview and download of a new set, image of the day, run from the start command against
+/// Content fetch, preview and download of a new set, image of the day, run from the start command against
 /// the server stand-in (stubs/GameServer) on a free loopback port.
 /// </summary>
 public class ServerTests : IDisposable

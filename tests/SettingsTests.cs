@@ -8,7 +8,7 @@ using Game.UI;
 using UnityEngine;
 using Xunit;
 
-/// <summary>[settings]: every control of the settings screen, opened from the menu.</summary>
+/// <summary>Every control of the settings screen, opened from the menu.</summary>
 public class SettingsTests : IDisposable
 {
     private readonly string data = Path.Combine(Path.GetTempPath(), "puzzle-set-" + Guid.NewGuid().ToString("N"));

@@ -10,7 +10,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// [start]: the host boots the app on a fresh data folder (copying the prepackaged content) and opens the menu.
+/// The host boots the app on a fresh data folder (copying the prepackaged content) and opens the menu.
 /// </summary>
 public class StartTests : IDisposable
 {
