@@ -163,7 +163,7 @@ public class ImagesSaver : MonoBehaviour
         // Saved before leaving the scene, so the copied and verified state persists even if the
         // menu load is interrupted.
         ContentLoader.Save();
-        var loading = Assets.Scripts.Shared.SceneManager.LoadSceneAsync("menu");
+        var loading = Assets.Scripts.Shared.SceneManager.LoadSceneAsync(URLManager.MENU_SCENE);
         while (!loading.isDone)
         {
             loadingView.SetProgress(loading.progress);

@@ -305,7 +305,7 @@ namespace DLC
 
         public void CancelNotification()
         {
-            NotificationHelper.CancelNotification(Task.EndWaitTask, 1, Texts.NotificationMessage, false, "notification");
+            NotificationHelper.CancelNotification(Task.EndWaitTask, idNotification, Texts.NotificationMessage, false, "notification");
         }
         
     }

@@ -18,7 +18,7 @@ namespace Utils {
 			var scene = Assets.Scripts.Shared.SceneManager.ActiveSceneName;
 			if (!scene.Equals("loading") && activity)
 			{
-				Assets.Scripts.Shared.SceneManager.LoadSceneAsync ("menu");
+				Assets.Scripts.Shared.SceneManager.LoadSceneAsync (URLManager.MENU_SCENE);
 			}
 		}
 	}

@@ -28,18 +28,18 @@ namespace Game.UI
 		{
 			get
 			{
-				var lastPack = SettingsManager.GetString ("package_code", string.Empty);
+				var lastPack = SettingsManager.GetString (SettingsManager.LastPackageCode, string.Empty);
 				Debug.Log ("LAST CODE "+lastPack);
 				var packange = Content.GetPictureSet (lastPack);
 				if (lastPack == string.Empty || packange == null || (packange != null && isSpecialPackage (packange))) 
 				{
-					SettingsManager.SetString ("package_code", "PokemonArts");
+					SettingsManager.SetString (SettingsManager.LastPackageCode, "PokemonArts");
 					return "PokemonArts";
 				}
 
 				return lastPack;
 			}
-			set{ SettingsManager.SetString ("package_code", value); }
+			set{ SettingsManager.SetString (SettingsManager.LastPackageCode, value); }
 		}
 
 		static bool isSpecialPackage(PictureSet set)

@@ -110,7 +110,7 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
         _playView.mainPackageBuilder.OnPlayViewBuilded += OnPlayViewBuilded; // Подписка на событие построения в UI
         _playView.mainPackageBuilder.Build(buildedPictureSet); // Запуск построения из ресурсов поставляемых вместе с игрой 
         
-        SettingsManager.SetString("package_code", buildedPictureSet.Alias);
+        SettingsManager.SetString(SettingsManager.LastPackageCode, buildedPictureSet.Alias);
     }
 
     /// <summary>
@@ -196,7 +196,7 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
     private void OnThumbnails()
     {
         ThumbnailsBuilder.OnPreviewBuilded -= OnThumbnails;
-        Picture picture = buildedPictureSet.GetPictureByAliasAndIndex(GameManager.LastOpenPackage, SettingsManager.GetInt("last_open_picture_index"));
+        Picture picture = buildedPictureSet.GetPictureByAliasAndIndex(GameManager.LastOpenPackage, SettingsManager.GetInt(SettingsManager.LastOpenPicture));
         if (picture != null)
         {
             _playView.mainPackageBuilder.Centered(picture);
@@ -349,11 +349,11 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
             _playView.mainPackageBuilder.ReplacePictureSet(set);
             _playView.thumbnailsBuilder.UpdatePictureInScroll(set);
 
-            SettingsManager.SetString("package_code", set.Alias);
+            SettingsManager.SetString(SettingsManager.LastPackageCode, set.Alias);
         }
         else if (set != null)
         {
-            SettingsManager.SetString("last_clicked_package_code", set.Alias);
+            SettingsManager.SetString(SettingsManager.LastClickedPackageCode, set.Alias);
             Assets.Scripts.Shared.Engine.UI.NavigationController.PushViewControllerPopUp(new ScamViewController());
         }
     }
@@ -463,7 +463,7 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
 
     public void ShowPopUpNews()
     {
-        if (!SettingsManager.GetBoolean("pop_up_news_is_showed"))
+        if (!SettingsManager.GetBoolean(SettingsManager.PopUpNewsShowed))
         {
             Assets.Scripts.Shared.Engine.UI.NavigationController.PushViewControllerPopUp(new PopUpNewsViewController(() =>
             {
@@ -477,7 +477,7 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
                 }
             }));
         }
-        SettingsManager.SetBoolean("pop_up_news_is_showed", true);
+        SettingsManager.SetBoolean(SettingsManager.PopUpNewsShowed, true);
     }
 }
 }

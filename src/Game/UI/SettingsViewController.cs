@@ -74,7 +74,7 @@ namespace Game.UI
         public override void OnViewConstructed()
         {
             base.OnViewConstructed();
-            settingsView.emailInputField.value = SettingsManager.GetString("user_email", string.Empty);
+            settingsView.emailInputField.value = SettingsManager.GetString(SettingsManager.Email, string.Empty);
             settingsView.userNameInputField.value = Constants.USER_NICKNAME;
         }
 
@@ -277,7 +277,7 @@ namespace Game.UI
 
             Constants.USER_NICKNAME = nameText;
 
-            SettingsManager.SetString("user_email", emailText);
+            SettingsManager.SetString(SettingsManager.Email, emailText);
 
             string contentFilePath = ContentLoader.GetStoragePath();
             SendContentToServer();
@@ -389,7 +389,7 @@ namespace Game.UI
 		private void SaveProfile()
 		{
 			if (isNeedSave(settingsView.userNameInputField.value, Constants.USER_NICKNAME)) Constants.USER_NICKNAME = settingsView.userNameInputField.value;
-			if (isNeedSave(settingsView.emailInputField.value, SettingsManager.GetString("user_email"))) SettingsManager.SetString("user_email", settingsView.emailInputField.value);
+			if (isNeedSave(settingsView.emailInputField.value, SettingsManager.GetString(SettingsManager.Email))) SettingsManager.SetString(SettingsManager.Email, settingsView.emailInputField.value);
 		}
 
 		private void OnNextSongClick(GameObject go)
