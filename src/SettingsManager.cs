@@ -109,11 +109,11 @@ public static class SettingsManager {
 		Save ();
 	}
 
-	public static string GetString(string key, string defaultKey = "") {
+	public static string GetString(string key, string defaultValue = "") {
 		if (HasKey (key)) {
 		     return PlayerPrefs.GetString(key);
 		}
-		return defaultKey;
+		return defaultValue;
 	}	
 
 	/// <summary>

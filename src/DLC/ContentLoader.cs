@@ -92,9 +92,9 @@ namespace DLC
         /// <summary>The content JSON's Last-Modified on the server (UTC, round-trip format), or null.</summary>
         private static string serverDate()
         {
-            using (var date = new DateGetterFromServer(URLManager.ContentUrl))
+            using (var getter = new DateGetterFromServer(URLManager.ContentUrl))
             {
-                return date.WebResponseSucsess ? date.LastModifiedFileDate.ToUniversalTime().ToString("o") : null;
+                return getter.WebResponseSucsess ? getter.LastModifiedFileDate.ToUniversalTime().ToString("o") : null;
             }
         }
 

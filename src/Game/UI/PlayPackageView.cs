@@ -50,7 +50,7 @@ namespace Game.UI
         }
 
         /// <summary>Shows or hides the special event button (with its label).</summary>
-        public void ActivateBtnSpecialOffer(bool active)
+        public void ActivateBtnSpecialEvent(bool active)
         {
             btnSpecialEvent.SetActive(active);
             labelBtnSpecialEvent.gameObject.SetActive(active);

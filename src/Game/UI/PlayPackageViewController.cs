@@ -46,7 +46,7 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
         _playView.Init();                         // Инициализация интерфейса
 
         _playView.mainPackageBuilder.Init();          // Инициализация перелистывающегося строительства  
-        _playView.timerSpecialEvent().Init(_playView.ActivateBtnSpecialOffer);
+        _playView.timerSpecialEvent().Init(_playView.ActivateBtnSpecialEvent);
     }
 
     /// <summary>
@@ -453,11 +453,11 @@ public class PlayPackageViewController : Assets.Scripts.Shared.Engine.UI.ViewCon
         if (ManagerSpecialEvents.Instance.IsAvailableActiveEvent)
         {
             _playView.labelBtnSpecialEvent.text = ManagerSpecialEvents.Instance.ActiveEvent.Texts.Name;
-            _playView.ActivateBtnSpecialOffer(true);
+            _playView.ActivateBtnSpecialEvent(true);
         }
         else
         {
-            _playView.ActivateBtnSpecialOffer(false);
+            _playView.ActivateBtnSpecialEvent(false);
         }
     }
 

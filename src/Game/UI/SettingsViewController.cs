@@ -404,10 +404,10 @@ namespace Game.UI
             // back to the default playlist.
             if (!MusicPlayer.Instance.UserPlaylistPlaying)
             {
-                Vector2 MediaPikerSlZise = UIManager.WidgetSizeInScreenSpace(settingsView.NativeIosMediaPickerViewContoller);
-                Vector3[] MediaPikerSlCorners = UIManager.WidgetCornersInScreenSpace(settingsView.NativeIosMediaPickerViewContoller);
+                Vector2 mediaPickerSize = UIManager.WidgetSizeInScreenSpace(settingsView.NativeIosMediaPickerViewContoller);
+                Vector3[] mediaPickerCorners = UIManager.WidgetCornersInScreenSpace(settingsView.NativeIosMediaPickerViewContoller);
                 // The array order is x, y, width, height.
-                MusicPlayer.Instance.ShowMediaLibrary(new float[] { MediaPikerSlCorners[1].x, MediaPikerSlCorners[1].y, MediaPikerSlZise.x, MediaPikerSlZise.y });
+                MusicPlayer.Instance.ShowMediaLibrary(new float[] { mediaPickerCorners[1].x, mediaPickerCorners[1].y, mediaPickerSize.x, mediaPickerSize.y });
 
             }
             else
