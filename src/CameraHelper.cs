@@ -40,7 +40,7 @@ public static class CameraHelper
 
     public static float getAspect()
     {
-        return (float)Screen.width / (float)Screen.height;
+        return (float)Screen.width / Screen.height;
     }
 
     /// <summary>

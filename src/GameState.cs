@@ -49,9 +49,7 @@ static public class GameState
 
   public static GameFieldSize GetPiecesCount(int gameMode)
     {
-        GameFieldSize gameField = GameState.GetGameFieldSize(gameMode);                
-
-        return gameField;
+        return GetGameFieldSize(gameMode);
     }
 
     /// <summary>

@@ -42,10 +42,9 @@ public static class ScreenSizeHelper
     /// </summary>
     private static float GetScreenSize()
     {
-        var width = (float) Screen.currentResolution.width/Screen.dpi;
-        var height = (float) Screen.currentResolution.height/Screen.dpi;
+        var width = Screen.currentResolution.width/Screen.dpi;
+        var height = Screen.currentResolution.height/Screen.dpi;
 
-        var size = (float) Math.Sqrt(Math.Pow(width, 2) + Math.Pow(height, 2));
-        return size;
+        return (float) Math.Sqrt(Math.Pow(width, 2) + Math.Pow(height, 2));
     }
 }

@@ -186,8 +186,7 @@ public class SpecialEventTableRecordsManager
     {
         if (response != null && !string.IsNullOrEmpty(response.DataAsText))
         {
-            JSONNode N = JSON.Parse(response.DataAsText);
-            JSONArray array = N.AsArray;
+            JSONArray array = JSON.Parse(response.DataAsText).AsArray;
             if (array != null)
             {
                 _tableRecords.TableRecords.Clear();

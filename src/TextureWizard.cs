@@ -39,7 +39,7 @@ public static class TextureWizard
     {
         get
         {
-            return (float)stepsDone / (float)stepsTotal;
+            return (float)stepsDone / stepsTotal;
         }
     }
     public static int GetSegmentIndex(int pieceId)
@@ -178,7 +178,7 @@ public static class TextureWizard
         Vector2[] path1 = new Vector2[wooSegments + 1], path2;
         for (int j = 0; j <= wooSegments; j++)
         {
-            float t = (float)j / (float)wooSegments;
+            float t = (float)j / wooSegments;
             path1[j] = Bezier.xCurve(t, bezierParams);
         }
 

@@ -213,9 +213,6 @@ namespace Ads
 
 		private void HandleRewardBasedVideoRewarded( object sender, Reward args )
 		{
-			string type = args.Type;
-			double amount = args.Amount;
-
 			// The callback fires only on reward; closing without reward calls nothing.
 			OnAdRewarded( true );
 

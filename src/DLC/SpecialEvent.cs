@@ -52,10 +52,10 @@ namespace DLC
             Id = node["id"];
             version = node["version"].AsInt;
             CultureInfo provider = new CultureInfo("en-US");
-            bool startTimeShow = DateTime.TryParseExact(node["start_show"], _formatDate, provider, DateTimeStyles.None, out StartShow);
-            bool     endTimeShow   = DateTime.TryParseExact(node["end_show"], _formatDate, provider, DateTimeStyles.None, out EndShow);
+            DateTime.TryParseExact(node["start_show"], _formatDate, provider, DateTimeStyles.None, out StartShow);
+            DateTime.TryParseExact(node["end_show"], _formatDate, provider, DateTimeStyles.None, out EndShow);
             StartModeInformation = EndShow;
-            bool endTimeInfo = DateTime.TryParseExact(node["end_info_mode"], _formatDate, provider, DateTimeStyles.None, out EndModeInformation);
+            DateTime.TryParseExact(node["end_info_mode"], _formatDate, provider, DateTimeStyles.None, out EndModeInformation);
             Difficulty = ScreenSizeHelper.isSmartphone() ? node["difficulty_phone"].AsInt : node["difficulty_ipad"].AsInt;
             IsRotation = node["rotation"].AsBool;
             IsAvailable = node["available"].AsBool;
@@ -65,13 +65,11 @@ namespace DLC
             Contents = new SpecialEventContent(node["content"]);
             Texts = new SpecialEventText(node["texts"]);
             Task = new SpecialEventTask(node["task"]);
-            JSONArray array = node["rewards"].AsArray;
-            foreach (var rewardNode in array)
+            foreach (var rewardNode in node["rewards"].AsArray)
             {
                 ListReward.Add(new RewardSpecialEvent(rewardNode));
             }
-            JSONArray arrayLanguage = node["localization"].AsArray;
-            foreach (var language in arrayLanguage)
+            foreach (var language in node["localization"].AsArray)
             {
                 SupportLang.Add(language);
             }

@@ -52,10 +52,7 @@ namespace DLC
         public bool IsAllFilesFound()
         {
             PictureSet pictureSet = UsedPictureSet;
-            bool pathContent = true;
-            bool pathTutorial = true;
-            bool pathBtnEvent = true;
-            return pictureSet != null && pictureSet.FilesFound && pathContent && pathTutorial&& pathBtnEvent;
+            return pictureSet != null && pictureSet.FilesFound;
         }
 
         public PictureSet UsedPictureSet

@@ -221,7 +221,7 @@ namespace Game.UI
 
 		private void InitUIManager()
 		{
-			_uiManager = base.gameObject.AddComponent<UIManager>();
+			_uiManager = gameObject.AddComponent<UIManager>();
 			_uiManager.Init();
 		}
 

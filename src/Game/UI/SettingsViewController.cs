@@ -279,7 +279,6 @@ namespace Game.UI
 
             SettingsManager.SetString(SettingsManager.Email, emailText);
 
-            string contentFilePath = ContentLoader.GetStoragePath();
             SendContentToServer();
 
             SendReportIssueEmail();
@@ -295,9 +294,9 @@ namespace Game.UI
         {
             try
             {
-                string filePath = FileUtils.CombinePath(Application.temporaryCachePath, new string[] { "AllContent.txt" });
-                string outputZip = FileUtils.CombinePath(Application.temporaryCachePath, new string[] { "Content.zip" });
-                string userData = FileUtils.CombinePath(Application.temporaryCachePath, new string[] { "UserData.txt" });
+                string filePath = FileUtils.CombinePath(Application.temporaryCachePath, "AllContent.txt");
+                string outputZip = FileUtils.CombinePath(Application.temporaryCachePath, "Content.zip");
+                string userData = FileUtils.CombinePath(Application.temporaryCachePath, "UserData.txt");
 
                 System.Text.StringBuilder builder = new System.Text.StringBuilder();
                 // One path per line, each followed by a newline.

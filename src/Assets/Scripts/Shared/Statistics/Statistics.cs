@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace Assets.Scripts.Shared.Statistics
 {
@@ -149,9 +148,6 @@ namespace Assets.Scripts.Shared.Statistics
 
         public static void TrackBannerClicked(string BannerId)
         {
-            string eventName = "Banners";
-            Dictionary<string, string> deviceDataDict = new Dictionary<string, string>();
-            deviceDataDict.Add("banner_id",BannerId);
         }
 
         #region Data
@@ -173,8 +169,7 @@ namespace Assets.Scripts.Shared.Statistics
 		{
 			// Hours wrap after a day and days are not shown; 3725 seconds gives "01:02:05".
 			TimeSpan t = new TimeSpan(0, 0, GetGameDuration()); //get seconds (as int)
-			string result = string.Format("{0:00}:{1:00}:{2:00}", t.Hours, t.Minutes, t.Seconds);
-			return result;
+			return string.Format("{0:00}:{1:00}:{2:00}", t.Hours, t.Minutes, t.Seconds);
 		}
 
 	    public static void TimerPaused()
