@@ -86,14 +86,23 @@ namespace Ads
 		}
 
 		/// <summary>
+		/// Drops the interstitial's handlers, destroys it and clears the field, so the next request
+		/// makes a new one. DestroyInterstitial alone keeps the field.
+		/// </summary>
+		private void ReleaseInterstitial()
+		{
+			DisposeInterstitialActions();
+			DestroyInterstitial();
+			interstitial = null;
+		}
+
+		/// <summary>
 		/// Must be called once per instance, or handlers pile up on the shared video object. Also
 		/// destroys the interstitial and the banner.
 		/// </summary>
 		public void Dispose()
 		{
-			DisposeInterstitialActions();
-			DestroyInterstitial();
-			interstitial = null;
+			ReleaseInterstitial();
 			_DestroyBanner();
 
 			// RewardBasedVideoAd is a singleton, so handlers should be added only once.
@@ -244,9 +253,7 @@ namespace Ads
 
 			// An interstitial is shown only once: the closed one is destroyed and the next is a new
 			// object.
-			DisposeInterstitialActions();
-			DestroyInterstitial();
-			interstitial = null;
+			ReleaseInterstitial();
 			RequestInterstitial();
 		}
 

@@ -28,12 +28,12 @@ namespace SimpleJSON
         /// <summary>The node written as compact JSON (a string node gives its quoted form).</summary>
         public abstract override string ToString();
 
-        /// <summary>The node written as indented JSON.</summary>
+        /// <summary>The node written as JSON, indented when asked.</summary>
         public string SaveToJSON(bool indented)
         {
             using (JsonDocument doc = JsonDocument.Parse(ToString()))
             {
-                return JsonSerializer.Serialize(doc.RootElement, new JsonSerializerOptions { WriteIndented = true, Encoder = JSONData.Encoder });
+                return JsonSerializer.Serialize(doc.RootElement, new JsonSerializerOptions { WriteIndented = indented, Encoder = JSONData.Encoder });
             }
         }
 
